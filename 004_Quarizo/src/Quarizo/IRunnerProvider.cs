@@ -1,0 +1,11 @@
+namespace Quarizo
+{
+    /// <summary>
+    /// Exposes a settable runner.
+    /// </summary>
+    public interface IRunnerProvider
+    {
+      IRunner Runner { get; set; }
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace Quarizo.Model
+{
+    /// <summary>
+    /// A library of result set containers.
+    /// </summary>
+    public class ResultSetLibrary : Library<ResultSetContainer>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Quarizo.Model
+{
+    /// <summary>
+    /// Carries no data or behavior.
+    /// </summary>
+    public class ResultSetManifest
+    {
+        public ResultSetManifest()
+        {
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System; 
+using System.Xml.Serialization;
+using System.Collections.Generic;
+using Quarizo.Web; 
+
+namespace Quarizo {
+    public class LabelShortcutKeyCollection : List<LabelShortcutKey> { }
+
+    /// <summary>
+    /// Pairs a resource address with a shortcut string. Both are null until set. The parameterless
+    /// constructor allows creation without values.
+    /// </summary>
+    public class LabelShortcutKey {
+        public LabelShortcutKey() { }
+        public LabelShortcutKey(String addy, String shorts) {
+            this.Address = addy;
+            this.Shortcut = shorts;
+        }
+
+        private String address = null;
+        public String Address {
+            get {
+                return this.address;
+            }
+            set {
+                this.address = value;
+            }
+        }
+        private String shortcut = null;
+        public String Shortcut {
+            get {
+                return this.shortcut;
+            }
+            set {
+                this.shortcut = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Quarizo.Xaml;
+namespace Quarizo
+{
+	/// <summary>
+	/// Carries no members.
+	/// </summary>
+	public class ResourceUpdatePolicy
+	{
+	}
+}

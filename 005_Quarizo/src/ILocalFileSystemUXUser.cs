@@ -1,0 +1,10 @@
+namespace Quarizo
+{
+	/// <summary>
+	/// Implemented by types whose dialog service is assigned from outside.
+	/// </summary>
+	public interface ILocalFileSystemUXUser
+	{
+		ILocalFileSystemUX LocalFileSystemUX { get; set; }
+	}
+}
