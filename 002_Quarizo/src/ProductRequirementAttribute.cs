@@ -77,7 +77,8 @@ namespace Quarizo {
 							componentVersionString,
 							neededComponentName,
 							opString,
-							requiredVersion)
+							requiredVersion),
+							componentName
 						);
 					}
 

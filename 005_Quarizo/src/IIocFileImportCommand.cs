@@ -1,4 +1,3 @@
-using Quarizo.Interfaces;
 namespace Quarizo
 {
 	/// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Quarizo.Model;
-using Quarizo.Interfaces;
 using System.IO;
 
 namespace Quarizo

@@ -7,7 +7,6 @@ using Quarizo;
 using Quarizo.Model;
 using System.Data;
 using System.Data.OleDb;
-using Quarizo.Interfaces;
 
 namespace Quarizo
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommandLine;
+using static Quarizo.CommandLine;
 using Quarizo.Model;
 
 namespace Quarizo

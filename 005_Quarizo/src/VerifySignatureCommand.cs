@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Quarizo.CommandLine;
+using static Quarizo.CommandLine;
 using System.IO;
 using System.Xml.Serialization;
 using System.Xml.Schema;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Net;
 using System.Xml.Serialization;
 
-using Quarizo.Epf;
 
 
 namespace Quarizo.Core {

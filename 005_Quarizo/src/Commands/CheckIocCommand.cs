@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Collections.Generic;
 using System.ServiceModel;
-using Quarizo.CommandLine;
+using static Quarizo.CommandLine;
 using Quarizo.Model;
 
 namespace Quarizo.Commands

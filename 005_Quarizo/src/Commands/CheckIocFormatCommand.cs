@@ -1,7 +1,7 @@
 namespace Quarizo.Commands {
     using System;
     using System.IO;
-    using CommandLine;
+    using static Quarizo.CommandLine;
     using System.Xml;
     using Quarizo.Model;
     using System.ComponentModel;

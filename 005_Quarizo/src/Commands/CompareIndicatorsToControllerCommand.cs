@@ -5,7 +5,7 @@ using System.Xml;
 using System.IO;
 using System.Net;
 using Quarizo.Model;
-using CommandLine;
+using static Quarizo.CommandLine;
 using System.ComponentModel;
 
 namespace Quarizo.Commands

@@ -6,7 +6,7 @@ namespace Quarizo.Commands
     using System.Text;
     using System.Xml;
     using Quarizo;
-    using Quarizo.CommandLine;
+    using static Quarizo.CommandLine;
     using System.Net;
     using System.ServiceModel.Syndication;
     using System.Xml.Serialization;

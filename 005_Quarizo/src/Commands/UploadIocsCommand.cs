@@ -1,4 +1,3 @@
-using Quarizo.Utility;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -9,7 +8,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Xsl;
 using Quarizo.Model;
-using CommandLine;
+using static Quarizo.CommandLine;
 
 namespace Quarizo.Commands {
 
