@@ -281,6 +281,10 @@ namespace Quarizo.Commands
                 // The loop just set IocUri to this file. The validation handler files messages
                 // under IocUri, so it must change before the reader below can raise events.
                 XmlReaderSettings xrs = new XmlReaderSettings();
+                // A new dictionary per file, so messages from one file are never reported
+                // under another. It is made with or without schemas, because the messages are
+                // printed for every file read.
+                validationMessages = new Dictionary<string, List<ValidationEventArgs>>();
 
                 // if schema validation is enabled, i.e. the noschemas flag is not specified
                 if (!NoSchemas)
@@ -302,9 +306,6 @@ namespace Quarizo.Commands
                     // Without ReportValidationWarnings, warnings never reach the handler.
                     // AllowXmlAttributes accepts xml:* attributes that no schema declares.
                     xrs.ValidationFlags = XmlSchemaValidationFlags.ReportValidationWarnings | XmlSchemaValidationFlags.AllowXmlAttributes;
-                    // A new dictionary per file, so messages from one file are never reported
-                    // under another.
-                    validationMessages = new Dictionary<string, List<ValidationEventArgs>>();
                     // The settings object is new for each file, so the handler is attached once
                     // per reader and never stacks.
                     xrs.ValidationEventHandler += xrs_ValidationEventHandler;
