@@ -67,7 +67,7 @@
           </link>
         </xsl:for-each>
         <xsl:for-each select="GroupList/GroupItem">
-          <link rel="grouping"><xsl:value-of select="." /></link>
+          <link rel="group"><xsl:value-of select="." /></link>
         </xsl:for-each>
       </links>
       <definition>

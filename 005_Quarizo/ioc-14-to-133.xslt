@@ -34,7 +34,7 @@
         <keywords><xsl:value-of select="mioc:keywords" /></keywords>
       </xsl:if>
       <related>
-        <xsl:for-each select="mioc:links/mioc:link[not(@rel = 'grouping')]">
+        <xsl:for-each select="mioc:links/mioc:link[not(@rel = 'group')]">
           <link>
             <xsl:copy-of select="@*" />
             <xsl:value-of select="." />
@@ -45,7 +45,7 @@
         <xsl:apply-templates select="mioc:definition/mioc:Indicator" mode="definition" />
       </definition>
       <GroupList>
-        <xsl:for-each select="mioc:links/mioc:link[@rel = 'grouping']">
+        <xsl:for-each select="mioc:links/mioc:link[@rel = 'group']">
           <GroupItem><xsl:value-of select="." /></GroupItem>
         </xsl:for-each>
       </GroupList>

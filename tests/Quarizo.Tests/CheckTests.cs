@@ -36,7 +36,7 @@ namespace Quarizo.Tests
             {
                 ShortDescription = "Evil file",
                 Author = "tester",
-                Links = new LinkList { new Link { Relationship = "grouping", Content = "tests" } },
+                Links = new LinkList { new Link { Relationship = "group", Content = "tests" } },
                 Definition = new List<IocIndicator>
                 {
                     new IocIndicator

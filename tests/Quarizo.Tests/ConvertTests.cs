@@ -71,7 +71,7 @@ namespace Quarizo.Tests
             Assert.Contains("Wrote 2 indicators (0 failed) to \"" + outDir + "\"", output);
             IndicatorOfCompromise first = ReadIoc(Path.Combine(outDir, "0a000000-0000-0000-0000-000000000001.ioc"));
             Assert.Equal("First", first.ShortDescription);
-            Assert.Equal("Malware", first.Links["grouping"].Content);
+            Assert.Equal("Malware", first.Links["group"].Content);
             Assert.Equal("Second", ReadIoc(Path.Combine(outDir, "0b000000-0000-0000-0000-000000000002.ioc")).ShortDescription);
         }
 
@@ -81,7 +81,7 @@ namespace Quarizo.Tests
             string dir = ToolRunner.TempDir(), db = Path.Combine(ToolRunner.TempDir(), "iocdb.xml");
             File.WriteAllText(Path.Combine(dir, "a.ioc"),
                 "<ioc xmlns=\"" + IocNs + "\" id=\"0a000000-0000-0000-0000-000000000001\" last-modified=\"2010-01-02T03:04:05Z\">" +
-                "<short_description>First</short_description><links><link rel=\"grouping\">Malware</link></links><definition>" +
+                "<short_description>First</short_description><links><link rel=\"group\">Malware</link></links><definition>" +
                 "<Indicator operator=\"OR\" id=\"e1\"><IndicatorItem id=\"f1\" condition=\"is\"><Context document=\"FileItem\" search=\"FileItem/FileName\" type=\"mir\" />" +
                 "<Content type=\"string\">evil.exe</Content></IndicatorItem><Indicator operator=\"AND\" id=\"empty\" /></Indicator></definition></ioc>");
 
