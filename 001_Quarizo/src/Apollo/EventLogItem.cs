@@ -7,9 +7,9 @@ namespace Quarizo.Apollo
     /// format. Element names below are part of that format and are case-sensitive, so renaming one
     /// breaks reading of existing result files.
     /// </summary>
-    [Quarizo.Interfaces.XsdDataFormat("http://schemas.quarizo.com/2010/09/",
+    [Quarizo.XsdDataFormat("http://schemas.quarizo.com/2010/09/",
         "mir.w32eventlogs", ContainerName = "itemList", Priority = 0, MemberOf = "ResultDataOnly")]
-    public class EventLogItem : Quarizo.ItemBase
+    public class EventLogItem : Quarizo.Apollo.ItemBase
     {
         /// <summary>
         /// Value types like this one always serialize, so a missing value reads back as 0 and
@@ -40,7 +40,7 @@ namespace Quarizo.Apollo
         private System.String user;
         private System.String category;
         private System.String message;
-        private Quarizo.ItemBase.StringList unformattedMessage;
+        private Quarizo.Apollo.ItemBase.StringList unformattedMessage;
         private byte[] blob;
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace Quarizo.Apollo
         [Quarizo.DisplayAttribute(SingularNoun = "Unformatted Message", Hide = true)]
         [Quarizo.DisplayAttribute(Context = "grid", Hide = true)]
         [System.ComponentModel.ReadOnly(true)]
-        public Quarizo.ItemBase.StringList UnformattedMessage
+        public Quarizo.Apollo.ItemBase.StringList UnformattedMessage
         {
             get { return this.unformattedMessage; }
             set { this.unformattedMessage = value; }

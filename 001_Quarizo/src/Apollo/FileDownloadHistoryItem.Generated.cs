@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
-using Quarizo.Common;
 
 namespace Quarizo.Apollo {
 	/// <summary>

@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.IO;
-using Quarizo.IO;
 using Quarizo.Model;
-using Quarizo.IO.FileSystem;
 using System.Collections.Generic;
 
 namespace Quarizo.Apollo

@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Xml.Serialization;
 using System.Text;
 using Quarizo.Model;
-using Quarizo.IO;
 
 namespace Quarizo.Apollo
 {

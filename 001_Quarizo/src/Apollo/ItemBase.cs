@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Quarizo.IO;
 using log4net;
 
 

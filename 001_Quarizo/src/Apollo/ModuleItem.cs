@@ -1,5 +1,3 @@
-using Quarizo.DataDictionary.Attributes;
-
 namespace Quarizo.Apollo
 {
     /// <summary>

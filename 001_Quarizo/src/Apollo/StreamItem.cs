@@ -1,5 +1,4 @@
 using System;
-using Quarizo.DataDictionary.Attributes;
 
 namespace Quarizo.Apollo
 {

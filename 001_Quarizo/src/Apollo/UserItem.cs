@@ -6,14 +6,14 @@ namespace Quarizo.Apollo
     /// Maps one local user account to an item in the "itemList" container. Unlike the other
     /// records, these properties carry no read-only hint, so the viewing tool may allow editing.
     /// </summary>
-    [Quarizo.Interfaces.XsdDataFormat("http://schemas.quarizo.com/2010/09/",
+    [Quarizo.XsdDataFormat("http://schemas.quarizo.com/2010/09/",
         "mir.w32useraccounts", ContainerName = "itemList", Priority = 0, MemberOf = "ResultDataOnly")]
-    public class UserItem : Quarizo.ItemBase
+    public class UserItem : Quarizo.Apollo.ItemBase
     {
         private System.String username;
         private System.String fullname;
         private System.String description;
-        private Quarizo.ItemBase.StringList groupList;
+        private Quarizo.Apollo.ItemBase.StringList groupList;
         private System.String sid;
         /// <summary>
         /// Nullable so an account whose SID type was not collected omits the element rather than
@@ -63,7 +63,7 @@ namespace Quarizo.Apollo
 		[System.Xml.Serialization.XmlArrayItem("groupname")]		
         [Quarizo.DisplayAttribute(SingularNoun = "Group Names", Hide = true)]
         [Quarizo.DisplayAttribute(Context = "grid", Hide = true)]
-        public Quarizo.ItemBase.StringList GroupNames
+        public Quarizo.Apollo.ItemBase.StringList GroupNames
         {
             get { return this.groupList; }
             set { this.groupList = value; }

@@ -5,9 +5,9 @@ namespace Quarizo.Apollo
     /// <summary>
     /// Maps one disk volume to an item in the "itemList" container of the result format.
     /// </summary>
-    [Quarizo.Interfaces.XsdDataFormat("http://schemas.quarizo.com/2010/09/",
+    [Quarizo.XsdDataFormat("http://schemas.quarizo.com/2010/09/",
         "mir.w32volumes", ContainerName = "itemList", Priority = 0, MemberOf = "ResultDataOnly")]
-    public class VolumeItem : Quarizo.ItemBase
+    public class VolumeItem : Quarizo.Apollo.ItemBase
     {
         private System.String volumeName;
         private System.String devicePath;

@@ -1,10 +1,7 @@
 using System; 
-using Quarizo.Reporting; 
 using Quarizo.Web; 
-using Quarizo.Xml; 
 using System.Xml.Serialization;
 using System.Collections.Generic; 
-using Quarizo.Diagnostics;
 
 namespace Quarizo
 {

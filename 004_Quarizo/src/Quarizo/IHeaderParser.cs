@@ -1,5 +1,3 @@
-using Quarizo.XmlExtensions;
-
 namespace Quarizo
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using Quarizo.Xaml;
 namespace Quarizo
 {
 	/// <summary>

@@ -234,7 +234,7 @@ namespace Quarizo
                 // A one-entry page is enough here, because only the title and the paging
                 // information are read from the response. The filter, order and title of the
                 // current query are still sent.
-                query.Paging = new Model.PagingSpec(0, 1);
+                query.Paging = new PagingSpec(0, 1);
 
                 Feed feed = Download(baseHref, query);
                 if (feed == null)

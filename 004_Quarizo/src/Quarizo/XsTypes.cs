@@ -1,6 +1,5 @@
 using System;
 using Quarizo;
-using Quarizo.Interfaces;
 
 namespace Quarizo
 {

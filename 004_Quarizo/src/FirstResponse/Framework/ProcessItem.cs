@@ -1,9 +1,6 @@
 // Quarizo.SharedFramework
-using Quarizo.Reporting;
-using Quarizo.Interfaces.IO;
 
 // Quarizo Framework
-using Quarizo.Interfaces;
 
 namespace FirstResponse.Framework
 {

@@ -10,7 +10,7 @@ namespace Quarizo.Model
     /// Encapsulates the binary content data hanging off a document.
     /// </summary>
     [XmlRoot("content")]
-    public partial class Content : NamedBinaryResource
+    public partial class Content : Resource
     {
     }
 }

@@ -1,5 +1,4 @@
 using Quarizo;
-using Quarizo.Strings;
 
 namespace Quarizo.Model
 {

@@ -95,7 +95,7 @@ namespace Quarizo.Model {
     }
 
     [DisplayAttribute(SingularNoun = "binary", ImageKey = "binary")]
-    public class Content : Resource, ICommitable {
+    public partial class Content : Resource, ICommitable {
         [XmlIgnore]
         public object CachedObject {
             get { return cachedObject; }

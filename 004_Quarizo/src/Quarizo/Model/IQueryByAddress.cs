@@ -1,5 +1,3 @@
-using Quarizo.Query;
-
 namespace Quarizo.Model
 {
     /// <summary>

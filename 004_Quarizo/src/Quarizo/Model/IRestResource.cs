@@ -1,5 +1,4 @@
 using Quarizo.Web;
-using Quarizo.Query;
 
 namespace Quarizo.Model
 {

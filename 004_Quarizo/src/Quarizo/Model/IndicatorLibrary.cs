@@ -3,7 +3,6 @@ using System.IO;
 using Quarizo.Web.Atom;
 using Quarizo.Model;
 using System.Windows;
-using Quarizo.Windows;
 
 namespace Quarizo.Model
 {

@@ -25,7 +25,7 @@ namespace Quarizo.Model
 		public virtual Resource BuildResource(Feed feed, Entry entry)
 		{
 			// The link indexed by null carries the entry's type. An entry without one is rejected.
-			Link sel = entry.Links[null];
+			Quarizo.Web.Atom.Link sel = entry.Links[null];
 			if (sel == null)
 				throw new ArgumentException(
 					string.Format("Entry contains no type information: {0}", entry));
@@ -38,9 +38,17 @@ namespace Quarizo.Model
 		}
 
 		/// <summary>
+		/// Builds a resource of type T based on the entry's self link
+		/// </summary>
+		public virtual T BuildResource<T>(Entry entry, Feed feed) where T : Resource, new()
+		{
+			return BuildResource<T>(entry.Links.GetSelfLink());
+		}
+
+		/// <summary>
 		/// Builds a resource of type T based on the link passed in
 		/// </summary>
-		public virtual T BuildResource<T>(Link link) where T : Resource, new()
+		public virtual T BuildResource<T>(Quarizo.Web.Atom.Link link) where T : Resource, new()
 		{
 			return BuildResource<T>(link, null);
 		}
@@ -48,7 +56,7 @@ namespace Quarizo.Model
 		/// <summary>
 		/// Builds a resource of a supplied type based on the Href supplied.
 		/// </summary>
-		public virtual T BuildResource<T>(Link link, Type type) where T : Resource, new()
+		public virtual T BuildResource<T>(Quarizo.Web.Atom.Link link, Type type) where T : Resource, new()
 		{
 			T retval = null;
 
@@ -99,12 +107,12 @@ namespace Quarizo.Model
 			return retval;
 		}
 		
-		private static bool IsDerivedFrom<T>(Link l) where T : Resource, new()
+		private static bool IsDerivedFrom<T>(Quarizo.Web.Atom.Link l) where T : Resource, new()
 		{
 			return l.Rel == "derived_from";
 		}
 
-		private Document GetDocument<T>(Link l)
+		private Document GetDocument<T>(Quarizo.Web.Atom.Link l)
 			where T : Resource, new() {
 			Document d = BuildResource<Document>(l);
 			return d;

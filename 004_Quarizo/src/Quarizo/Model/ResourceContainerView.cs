@@ -5,8 +5,6 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Collections;
 using System.Linq;
-using Quarizo.Logging;
-using Quarizo.Caching;
 
 namespace Quarizo.Model
 {

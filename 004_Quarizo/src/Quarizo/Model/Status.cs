@@ -5,7 +5,6 @@ using System.Xml;
 using System.Diagnostics;
 using System.ComponentModel;
 using Quarizo.Commands;
-using Quarizo.Cache;
 using Quarizo.Core;
 
 namespace Quarizo.Model

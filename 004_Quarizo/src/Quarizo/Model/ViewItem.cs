@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Quarizo.Controls.AnalysisPlatform;
 
 namespace Quarizo.Model
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Xml.Serialization;
 
@@ -598,6 +599,24 @@ namespace Quarizo.Model
 
             this.Controller.Post(this.Address, value);
             this.Reader.Invalidate();
+        }
+
+        /// <summary>
+        /// Finds all items of the list whose name matches the given value exactly.
+        /// </summary>
+        /// <param name="dn">The name to look for.</param>
+        /// <returns>The matching items.</returns>
+        public IEnumerable<NamedResource> FindByDistinguishedName(string dn)
+        {
+            if (this.List == null)
+                yield break;
+
+            foreach (var item in this.List)
+            {
+                NamedResource nr = item as NamedResource;
+                if (nr != null && string.Equals(nr.Name, dn))
+                    yield return nr;
+            }
         }
     }
 }

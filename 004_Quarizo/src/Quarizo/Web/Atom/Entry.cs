@@ -12,7 +12,7 @@ namespace Quarizo.Web.Atom
     ///</summary>
 	[XmlRootAttribute("entry", Namespace="http://www.w3.org/2005/Atom")]
 	[Display("entry")]
-	[XsdDataFormat("http://www.w3.org/2005/Atom", ContainerName = "entry", MimeType = "application/atom+xml?type=entry")]
+	[XsdDataFormat("http://www.w3.org/2005/Atom", "entry", ContainerName = "entry", MimeType = "application/atom+xml?type=entry")]
 	public class Entry : Construct, IValidatable, IAddressable, System.ComponentModel.INotifyPropertyChanged
 	{
         /// <summary>

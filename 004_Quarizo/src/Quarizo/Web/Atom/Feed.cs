@@ -12,7 +12,7 @@ namespace Quarizo.Web.Atom
     /// </summary>
 	[XmlRootAttribute("feed", Namespace="http://www.w3.org/2005/Atom")]
 	[Display("feed")]
-    [XsdDataFormatAttribute("http://www.w3.org/2005/Atom",ContainerName="feed",MimeType="application/atom+xml")]
+    [XsdDataFormatAttribute("http://www.w3.org/2005/Atom", "feed",ContainerName="feed",MimeType="application/atom+xml")]
     public class Feed : FeedInfo, IValidatable, IDisplayable, IRemoteCachable, IAddressable
     {
         /// <summary>
