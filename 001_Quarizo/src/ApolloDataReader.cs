@@ -101,6 +101,7 @@ namespace Quarizo
             ApolloDataReader detector = new ApolloDataReader();
             using (XmlReader xr = XmlReader.Create(input))
             {
+                xr.MoveToContent();
                 detector.DetectSchema(xr);
                 return detector.DetectedSchema;
             }

@@ -307,7 +307,10 @@ namespace Quarizo
 
         public override Stream OpenRead(Stream input)
         {
-            return new ZipInputStream(input);
+            // Positions the stream on the first entry, whose contents are what is read.
+            ZipInputStream zis = new ZipInputStream(input);
+            zis.GetNextEntry();
+            return zis;
         }
 
         public override Stream OpenRead(string path)
