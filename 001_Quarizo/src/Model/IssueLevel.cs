@@ -1,5 +1,3 @@
-using System;
-
 namespace Quarizo.Model
 {
 	/// <summary>
