@@ -410,7 +410,7 @@ namespace Quarizo.Commands
         /// </summary>
         protected virtual void ConvertMirUriToIocDir()
         {
-            DownloadFeed(FeedUri);
+            base.InnerExecute();
         }
 
 

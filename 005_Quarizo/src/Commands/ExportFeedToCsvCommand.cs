@@ -53,7 +53,7 @@ namespace Quarizo.Commands
                 // entries arrive, with nothing written between entries.
                 Xsl.Transform(XsltPath, reader, OutWriter, XsltParameter);
             }
-            return true;
+            return false;
         }
     }
 }

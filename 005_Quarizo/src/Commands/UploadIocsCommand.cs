@@ -569,7 +569,12 @@ namespace Quarizo.Commands {
                     // send if no collisions are ignored or replaced
                     if (replaced == 0 && ignored == 0 && skipped == 0) {
                         try {
-                            UploadIoc(wc, postUri, path);
+                            if (UploadIoc(wc, postUri, path) && ApplyLabelOnImport) {
+                                var sentUri = new Uri(postUri, wc.ResponseHeaders[HttpResponseHeader.Location]);
+                                ApplyLabel(wc, sentUri, ImportedLabelText);
+                                WriteLine(1, "  Labeled {0} '{1}'", sentUri, ImportedLabelText);
+                                ResultImportedLabelUri = new Uri(controllerUri, string.Format(LabelFilterFormat, ImportedLabelText)).AbsoluteUri;
+                            }
                             SentCount++;
                         } catch (Exception ex) {
                             FailedCount++;
