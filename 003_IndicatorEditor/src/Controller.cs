@@ -150,7 +150,7 @@ namespace IndicatorEditor
             }
             ioc.Definition = new List<IocIndicator>();
             ioc.Definition.Add(new IocIndicator());
-            ioc.Definition[0].Operator = IocIndicator.IocOperator.OR;
+            ioc.Definition[0].Operator = IocIndicator.IocOperator.Or;
             ioc.Definition[0].UniqueIdentity = Guid.NewGuid().ToString();
             ioc.Definition[0].IndicatorItems = new List<IocIndicator.IndicatorItem>();
             ioc.Definition[0].IocIndicators = new List<IocIndicator>();

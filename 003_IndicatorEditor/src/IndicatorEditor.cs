@@ -7,7 +7,7 @@ using System.Text;
 using System;
 using System.Windows.Forms;
 using Quarizo.Model;
-using Quarizo.Model.IocTest;
+using static Quarizo.Model.IocTest;
 
 namespace IndicatorEditor
 {

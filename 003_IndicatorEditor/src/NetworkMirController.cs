@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using System.ServiceModel.Syndication;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
+using Quarizo.Model;
 
 namespace IndicatorEditor
 {
@@ -60,6 +61,25 @@ namespace IndicatorEditor
 		{
 			string hostname = (this.info.hostname == null) ? "" : this.info.hostname;
 			return this.GetType().Name + ":" + hostname;
+		}
+
+		/// <summary>
+		/// Posts the indicator's XML to its address under the indicator feed and returns the
+		/// server's copy from the reply.
+		/// </summary>
+		public IndicatorOfCompromise SendIndicator(IndicatorOfCompromise ioc)
+		{
+			WebRequest webRequest = getPostRequest(getCompleteUrl(indicatorFeedUrl + ioc.Id));
+			sendData(webRequest, IndicatorHelper.ToBytes(ioc));
+			return (IndicatorOfCompromise)GetObject(new StringReader(getSuccessResponse(webRequest)));
+		}
+
+		/// <summary>
+		/// Deletes the indicator at its address under the indicator feed.
+		/// </summary>
+		public bool RemoveIndicator(IndicatorOfCompromise ioc)
+		{
+			return deleteRequest(getCompleteUrl(indicatorFeedUrl + ioc.Id));
 		}
 
 		public IndicatorOfCompromise GetIndicator(string path)
