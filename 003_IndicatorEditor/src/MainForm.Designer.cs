@@ -51,17 +51,17 @@ namespace IndicatorEditor
             this.pullToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.sendToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.removeFromServerToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStrip1 = new System.Windows.Forms.ToolStrip();
-            this.hostLabel = new System.Windows.Forms.ToolStripLabel();
-            this.hostTextBox = new System.Windows.Forms.ToolStripTextBox();
-            this.userLabel = new System.Windows.Forms.ToolStripLabel();
-            this.userTextBox = new System.Windows.Forms.ToolStripTextBox();
-            this.passwordLabel = new System.Windows.Forms.ToolStripLabel();
-            this.passwordTextBox = new System.Windows.Forms.ToolStripTextBox();
-            this.filterLabel = new System.Windows.Forms.ToolStripLabel();
-            this.filterComboBox = new System.Windows.Forms.ToolStripComboBox();
-            this.searchLabel = new System.Windows.Forms.ToolStripLabel();
-            this.searchTextBox = new System.Windows.Forms.ToolStripTextBox();
+            this.panel1 = new System.Windows.Forms.Panel();
+            this.hostLabel = new System.Windows.Forms.Label();
+            this.hostTextBox = new System.Windows.Forms.TextBox();
+            this.userLabel = new System.Windows.Forms.Label();
+            this.userTextBox = new System.Windows.Forms.TextBox();
+            this.passwordLabel = new System.Windows.Forms.Label();
+            this.passwordTextBox = new System.Windows.Forms.TextBox();
+            this.filterLabel = new System.Windows.Forms.Label();
+            this.filterComboBox = new System.Windows.Forms.ComboBox();
+            this.searchLabel = new System.Windows.Forms.Label();
+            this.searchTextBox = new System.Windows.Forms.TextBox();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.indicatorTreeView = new System.Windows.Forms.TreeView();
             this.splitContainer2 = new System.Windows.Forms.SplitContainer();
@@ -75,7 +75,7 @@ namespace IndicatorEditor
             this.stylesheetFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.importFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.menuStrip1.SuspendLayout();
-            this.toolStrip1.SuspendLayout();
+            this.panel1.SuspendLayout();
             this.splitContainer1.Panel1.SuspendLayout();
             this.splitContainer1.Panel2.SuspendLayout();
             this.splitContainer1.SuspendLayout();
@@ -270,84 +270,110 @@ namespace IndicatorEditor
             this.removeFromServerToolStripMenuItem.Text = "&Remove Selected from Server";
             this.removeFromServerToolStripMenuItem.Click += new System.EventHandler(this.removeFromServerToolStripMenuItem_Click);
             // 
-            // toolStrip1
+            // panel1
             // 
-            this.toolStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.hostLabel,
-            this.hostTextBox,
-            this.userLabel,
-            this.userTextBox,
-            this.passwordLabel,
-            this.passwordTextBox,
-            this.filterLabel,
-            this.filterComboBox,
-            this.searchLabel,
-            this.searchTextBox});
-            this.toolStrip1.Location = new System.Drawing.Point(0, 24);
-            this.toolStrip1.Name = "toolStrip1";
-            this.toolStrip1.Size = new System.Drawing.Size(884, 25);
-            this.toolStrip1.TabIndex = 1;
-            this.toolStrip1.Text = "toolStrip1";
+            this.panel1.Controls.Add(this.hostLabel);
+            this.panel1.Controls.Add(this.hostTextBox);
+            this.panel1.Controls.Add(this.userLabel);
+            this.panel1.Controls.Add(this.userTextBox);
+            this.panel1.Controls.Add(this.passwordLabel);
+            this.panel1.Controls.Add(this.passwordTextBox);
+            this.panel1.Controls.Add(this.filterLabel);
+            this.panel1.Controls.Add(this.filterComboBox);
+            this.panel1.Controls.Add(this.searchLabel);
+            this.panel1.Controls.Add(this.searchTextBox);
+            this.panel1.Dock = System.Windows.Forms.DockStyle.Top;
+            this.panel1.Location = new System.Drawing.Point(0, 24);
+            this.panel1.Name = "panel1";
+            this.panel1.Size = new System.Drawing.Size(884, 28);
+            this.panel1.TabIndex = 1;
             // 
             // hostLabel
             // 
+            this.hostLabel.AutoSize = true;
+            this.hostLabel.Location = new System.Drawing.Point(6, 7);
             this.hostLabel.Name = "hostLabel";
-            this.hostLabel.Size = new System.Drawing.Size(46, 22);
+            this.hostLabel.Size = new System.Drawing.Size(50, 13);
+            this.hostLabel.TabIndex = 0;
             this.hostLabel.Text = "Server:";
             // 
             // hostTextBox
             // 
+            this.hostTextBox.Location = new System.Drawing.Point(58, 4);
             this.hostTextBox.Name = "hostTextBox";
-            this.hostTextBox.Size = new System.Drawing.Size(120, 25);
+            this.hostTextBox.Size = new System.Drawing.Size(90, 20);
+            this.hostTextBox.TabIndex = 1;
             // 
             // userLabel
             // 
+            this.userLabel.AutoSize = true;
+            this.userLabel.Location = new System.Drawing.Point(158, 7);
             this.userLabel.Name = "userLabel";
-            this.userLabel.Size = new System.Drawing.Size(34, 22);
+            this.userLabel.Size = new System.Drawing.Size(38, 13);
+            this.userLabel.TabIndex = 2;
             this.userLabel.Text = "User:";
             // 
             // userTextBox
             // 
+            this.userTextBox.Location = new System.Drawing.Point(198, 4);
             this.userTextBox.Name = "userTextBox";
-            this.userTextBox.Size = new System.Drawing.Size(120, 25);
+            this.userTextBox.Size = new System.Drawing.Size(90, 20);
+            this.userTextBox.TabIndex = 3;
             // 
             // passwordLabel
             // 
+            this.passwordLabel.AutoSize = true;
+            this.passwordLabel.Location = new System.Drawing.Point(298, 7);
             this.passwordLabel.Name = "passwordLabel";
-            this.passwordLabel.Size = new System.Drawing.Size(58, 22);
+            this.passwordLabel.Size = new System.Drawing.Size(62, 13);
+            this.passwordLabel.TabIndex = 4;
             this.passwordLabel.Text = "Password:";
             // 
             // passwordTextBox
             // 
+            this.passwordTextBox.Location = new System.Drawing.Point(362, 4);
             this.passwordTextBox.Name = "passwordTextBox";
-            this.passwordTextBox.Size = new System.Drawing.Size(120, 25);
+            this.passwordTextBox.Size = new System.Drawing.Size(90, 20);
+            this.passwordTextBox.TabIndex = 5;
+            this.passwordTextBox.UseSystemPasswordChar = true;
             // 
             // filterLabel
             // 
+            this.filterLabel.AutoSize = true;
+            this.filterLabel.Location = new System.Drawing.Point(462, 7);
             this.filterLabel.Name = "filterLabel";
-            this.filterLabel.Size = new System.Drawing.Size(46, 22);
+            this.filterLabel.Size = new System.Drawing.Size(50, 13);
+            this.filterLabel.TabIndex = 6;
             this.filterLabel.Text = "Filter:";
             // 
             // filterComboBox
             // 
+            this.filterComboBox.FormattingEnabled = true;
+            this.filterComboBox.Location = new System.Drawing.Point(514, 4);
             this.filterComboBox.Name = "filterComboBox";
-            this.filterComboBox.Size = new System.Drawing.Size(200, 25);
+            this.filterComboBox.Size = new System.Drawing.Size(150, 21);
+            this.filterComboBox.TabIndex = 7;
             // 
             // searchLabel
             // 
+            this.searchLabel.AutoSize = true;
+            this.searchLabel.Location = new System.Drawing.Point(674, 7);
             this.searchLabel.Name = "searchLabel";
-            this.searchLabel.Size = new System.Drawing.Size(46, 22);
+            this.searchLabel.Size = new System.Drawing.Size(50, 13);
+            this.searchLabel.TabIndex = 8;
             this.searchLabel.Text = "Search:";
             // 
             // searchTextBox
             // 
+            this.searchTextBox.Location = new System.Drawing.Point(726, 4);
             this.searchTextBox.Name = "searchTextBox";
-            this.searchTextBox.Size = new System.Drawing.Size(120, 25);
+            this.searchTextBox.Size = new System.Drawing.Size(90, 20);
+            this.searchTextBox.TabIndex = 9;
             // 
             // splitContainer1
             // 
             this.splitContainer1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.splitContainer1.Location = new System.Drawing.Point(0, 49);
+            this.splitContainer1.Location = new System.Drawing.Point(0, 52);
             this.splitContainer1.Name = "splitContainer1";
             // 
             // splitContainer1.Panel1
@@ -357,7 +383,7 @@ namespace IndicatorEditor
             // splitContainer1.Panel2
             // 
             this.splitContainer1.Panel2.Controls.Add(this.splitContainer2);
-            this.splitContainer1.Size = new System.Drawing.Size(884, 490);
+            this.splitContainer1.Size = new System.Drawing.Size(884, 487);
             this.splitContainer1.SplitterDistance = 300;
             this.splitContainer1.TabIndex = 2;
             // 
@@ -455,15 +481,15 @@ namespace IndicatorEditor
             this.ClientSize = new System.Drawing.Size(884, 561);
             this.Controls.Add(this.splitContainer1);
             this.Controls.Add(this.statusStrip1);
-            this.Controls.Add(this.toolStrip1);
+            this.Controls.Add(this.panel1);
             this.Controls.Add(this.menuStrip1);
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "MainForm";
             this.Text = "MainForm";
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
-            this.toolStrip1.ResumeLayout(false);
-            this.toolStrip1.PerformLayout();
+            this.panel1.ResumeLayout(false);
+            this.panel1.PerformLayout();
             this.splitContainer1.Panel1.ResumeLayout(false);
             this.splitContainer1.Panel2.ResumeLayout(false);
             this.splitContainer1.ResumeLayout(false);
@@ -502,17 +528,17 @@ namespace IndicatorEditor
         private System.Windows.Forms.ToolStripMenuItem pullToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem sendToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem removeFromServerToolStripMenuItem;
-        private System.Windows.Forms.ToolStrip toolStrip1;
-        private System.Windows.Forms.ToolStripLabel hostLabel;
-        private System.Windows.Forms.ToolStripTextBox hostTextBox;
-        private System.Windows.Forms.ToolStripLabel userLabel;
-        private System.Windows.Forms.ToolStripTextBox userTextBox;
-        private System.Windows.Forms.ToolStripLabel passwordLabel;
-        private System.Windows.Forms.ToolStripTextBox passwordTextBox;
-        private System.Windows.Forms.ToolStripLabel filterLabel;
-        private System.Windows.Forms.ToolStripComboBox filterComboBox;
-        private System.Windows.Forms.ToolStripLabel searchLabel;
-        private System.Windows.Forms.ToolStripTextBox searchTextBox;
+        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Label hostLabel;
+        private System.Windows.Forms.TextBox hostTextBox;
+        private System.Windows.Forms.Label userLabel;
+        private System.Windows.Forms.TextBox userTextBox;
+        private System.Windows.Forms.Label passwordLabel;
+        private System.Windows.Forms.TextBox passwordTextBox;
+        private System.Windows.Forms.Label filterLabel;
+        private System.Windows.Forms.ComboBox filterComboBox;
+        private System.Windows.Forms.Label searchLabel;
+        private System.Windows.Forms.TextBox searchTextBox;
         private System.Windows.Forms.SplitContainer splitContainer1;
         private System.Windows.Forms.TreeView indicatorTreeView;
         private System.Windows.Forms.SplitContainer splitContainer2;

@@ -40,8 +40,6 @@ namespace IndicatorEditor
         {
             InitializeComponent();
             this.Text = Settings.Default.programLongName + " " + Settings.Default.programVersion;
-            passwordTextBox.TextBox.UseSystemPasswordChar = true;
-            filterComboBox.DropDownStyle = ComboBoxStyle.DropDown;
             hostTextBox.Text = Settings.Default.serverHostname;
             userTextBox.Text = Settings.Default.serverUsername;
 
