@@ -134,7 +134,7 @@ namespace IndicatorEditor
         {
             // The tool must sit next to the application executable. CheckForIoctool only tests
             // that this file exists.
-            pathToIoctool = Application.StartupPath + "\\ioctool.exe";
+            pathToIoctool = Path.Combine(Application.StartupPath, "ioctool.exe");
             targetDir = path;
 
             InitializeComponent();
