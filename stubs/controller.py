@@ -30,6 +30,8 @@ Served URLs (both listeners, one store):
   POST /workspaces/1/indicators/all/N/           replaces indicator N; 200, body as GET
   POST /workspaces/1/indicators/all/N/attributes/  stores the label <resource name="..."/>; 201
   DELETE /workspaces/1/indicators/all/N/         removes indicator N; 200
+  DELETE /workspaces/1/indicators/all/ID/        removes the indicator whose id is ID (the editor's
+                                                 address for it); 200
 """
 
 import base64
@@ -188,9 +190,14 @@ class Handler(BaseHTTPRequestHandler):
     def do_DELETE(self):
         if not self.authorized():
             return
-        match = ENTRY.match(urllib.parse.urlsplit(self.path).path)
+        path = urllib.parse.urlsplit(self.path).path
+        match = ENTRY.match(path)
         with lock:
-            if match and not match.group(2) and store.pop(int(match.group(1)), None):
+            number = int(match.group(1)) if match and not match.group(2) else None
+            for n in store:
+                if path.lower() == ("%s%s/" % (ROOT, store[n]["uid"])).lower():
+                    number = n
+            if number is not None and store.pop(number, None):
                 self.send(200, "<deleted/>")
             else:
                 self.send(404, "<error>not found</error>")

@@ -64,22 +64,23 @@ namespace IndicatorEditor
 		}
 
 		/// <summary>
-		/// Posts the indicator's XML to its address under the indicator feed and returns the
-		/// server's copy from the reply.
+		/// Posts the indicator's XML to the indicator feed and returns the server's copy from the
+		/// reply.
 		/// </summary>
 		public IndicatorOfCompromise SendIndicator(IndicatorOfCompromise ioc)
 		{
-			WebRequest webRequest = getPostRequest(getCompleteUrl(indicatorFeedUrl + ioc.Id));
+			WebRequest webRequest = getPostRequest(getCompleteUrl(indicatorFeedUrl));
 			sendData(webRequest, IndicatorHelper.ToBytes(ioc));
 			return (IndicatorOfCompromise)GetObject(new StringReader(getSuccessResponse(webRequest)));
 		}
 
 		/// <summary>
-		/// Deletes the indicator at its address under the indicator feed.
+		/// Deletes the indicator at its address under the indicator feed, the feed path followed
+		/// by the indicator's id.
 		/// </summary>
 		public bool RemoveIndicator(IndicatorOfCompromise ioc)
 		{
-			return deleteRequest(getCompleteUrl(indicatorFeedUrl + ioc.Id));
+			return deleteRequest(getCompleteUrl(indicatorFeedUrl + ioc.Id + "/"));
 		}
 
 		public IndicatorOfCompromise GetIndicator(string path)
