@@ -76,9 +76,9 @@ namespace IndicatorEditor
             if (fileDataGridView.SelectedRows.Count == 0)
             {
                 currentTermFile = null;
+                termDataGridView.AllowUserToAddRows = false;
                 termDataGridView.RowCount = 0;
                 termDataGridView.Refresh();
-                termDataGridView.AllowUserToAddRows = false;
                 previousSelectedRow = -1;
             }
             else

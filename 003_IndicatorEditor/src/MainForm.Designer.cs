@@ -199,7 +199,6 @@ namespace IndicatorEditor
             this.addItemToolStripMenuItem.Name = "addItemToolStripMenuItem";
             this.addItemToolStripMenuItem.Size = new System.Drawing.Size(230, 22);
             this.addItemToolStripMenuItem.Text = "Add &Item";
-            this.addItemToolStripMenuItem.DropDownOpening += new System.EventHandler(this.addItemToolStripMenuItem_DropDownOpening);
             // 
             // searchToolStripMenuItem
             // 
@@ -412,7 +411,7 @@ namespace IndicatorEditor
             // 
             this.splitContainer2.Panel2.Controls.Add(this.propertyGrid1);
             this.splitContainer2.Size = new System.Drawing.Size(580, 490);
-            this.splitContainer2.SplitterDistance = 270;
+            this.splitContainer2.SplitterDistance = 200;
             this.splitContainer2.TabIndex = 0;
             // 
             // definitionTreeView

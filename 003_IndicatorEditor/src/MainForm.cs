@@ -40,6 +40,9 @@ namespace IndicatorEditor
         {
             InitializeComponent();
             this.Text = Settings.Default.programLongName + " " + Settings.Default.programVersion;
+            // Mono's categorized grid drops a property named like a category, here Content and
+            // Comment, the two editable ones; the alphabetical grid shows them all.
+            propertyGrid1.PropertySort = PropertySort.Alphabetical;
             hostTextBox.Text = Settings.Default.serverHostname;
             userTextBox.Text = Settings.Default.serverUsername;
 
@@ -63,6 +66,7 @@ namespace IndicatorEditor
                 termsManager.LoadTermsFile(file);
             indicatorTerms = IndicatorTerms.FromFile(Path.Combine(Application.StartupPath, "IndicatorTerms.xml"));
             termSettings = IndicatorTermSettings.FromFile(Path.Combine(Application.StartupPath, "IndicatorTermSettings.xml"));
+            buildAddItemMenu();
         }
 
         #region Controller callbacks
@@ -499,11 +503,10 @@ namespace IndicatorEditor
         }
 
         /// <summary>
-        /// Lists the loaded terms by document, one submenu per document.
+        /// Lists the loaded terms by document under Add Item, one submenu per document.
         /// </summary>
-        private void addItemToolStripMenuItem_DropDownOpening(object sender, EventArgs e)
+        private void buildAddItemMenu()
         {
-            addItemToolStripMenuItem.DropDownItems.Clear();
             if (indicatorTerms == null)
             {
                 addItemToolStripMenuItem.DropDownItems.Add("(no IndicatorTerms.xml loaded)").Enabled = false;
