@@ -90,6 +90,7 @@ namespace IndicatorEditor
         {
             indicators.Remove(ioc);
             removeIndicatorNodes(ioc);
+            showDefinition(selectedIndicator());
             updateCount();
         }
 
