@@ -3,11 +3,13 @@
   Upgrades legacy (1.3.3) documents:
   - an IndicatorTerms.xml term dictionary (IndicatorTerms/MIR/Term) becomes an iocterms list;
   - an old indicator, either a resource file (/resource with uid and definition) or an IOC database
-    SignatureItem, becomes an ioc element.
+    SignatureItem, becomes an ioc element; a resource holding a current ioc gives that ioc unchanged.
 -->
 <xsl:stylesheet version="1.0"
                 xmlns:xsl="http://www.w3.org/1999/XSL/Transform"
-                xmlns="http://schemas.quarizo.com/2010/ioc">
+                xmlns="http://schemas.quarizo.com/2010/ioc"
+                xmlns:ioc="http://schemas.quarizo.com/2010/ioc"
+                exclude-result-prefixes="ioc">
   <xsl:output method="xml" indent="yes" encoding="utf-8" />
 
   <!-- The upgrade time, passed by the terms command -->
@@ -37,6 +39,11 @@
         </iocterm>
       </xsl:for-each>
     </ioctermlist>
+  </xsl:template>
+
+  <!-- A resource that already holds a current ioc (a controller's feed entry) is written as that ioc -->
+  <xsl:template match="resource[ioc:ioc]">
+    <xsl:copy-of select="ioc:ioc" />
   </xsl:template>
 
   <xsl:template match="resource | SignatureItem">

@@ -98,6 +98,12 @@ namespace IndicatorEditor
         {
             int index = indicators.IndexOf(before);
             indicators[index] = after;
+            string file;
+            if (indicatorFiles.TryGetValue(before, out file))
+            {
+                indicatorFiles.Remove(before);
+                indicatorFiles[after] = file;
+            }
             removeIndicatorNodes(before);
             indicatorTreeView.SelectedNode = addIndicatorNodes(after);
         }
@@ -157,7 +163,12 @@ namespace IndicatorEditor
         private void removeIndicatorNodes(IndicatorOfCompromise ioc)
         {
             foreach (TreeNode node in findIndicatorNodes(ioc))
+            {
+                TreeNode groupNode = node.Parent;
                 node.Remove();
+                if (groupNode != null && groupNode.Nodes.Count == 0)
+                    groupNode.Remove();
+            }
         }
 
         private List<TreeNode> findIndicatorNodes(IndicatorOfCompromise ioc)

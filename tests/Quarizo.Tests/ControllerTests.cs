@@ -129,13 +129,24 @@ namespace Quarizo.Tests
         {
             using (var controller = new ControllerStandIn())
             {
-                string[] ids = UploadTwo(controller, ToolRunner.TempDir());
+                string dir = ToolRunner.TempDir();
+                string[] ids = { WriteIoc(dir, Guid.NewGuid().ToString(), "2020-01-01T00:00:00Z"), WriteIoc(dir, Guid.NewGuid().ToString(), "2020-01-01T00:00:00Z") };
+                // The first one gets a description and an item, which the default stylesheet keeps.
+                string first = Path.Combine(dir, ids[0] + ".ioc");
+                File.WriteAllText(first, File.ReadAllText(first).Replace("<definition/>",
+                    "<description>Dropper seen in March</description><definition><Indicator operator=\"OR\" id=\"ind1\"><IndicatorItem id=\"item1\" condition=\"is\">" +
+                    "<Context document=\"FileItem\" search=\"FileItem/FileName\" type=\"mir\" /><Content type=\"string\">evil.exe</Content></IndicatorItem></Indicator></definition>"));
                 string outDir = ToolRunner.TempDir();
 
                 string output;
-                Assert.Equal(0, ToolRunner.Run(out output, "convert", "-feeduri:" + controller.FeedUrl, Login, Password, "-outdir:" + outDir, "-convert-xsltpath:"));
+                ToolRunner.Run(out output, "upload", "-controller:" + controller.Url, Login, Password, "-iocdir:" + dir);
+                Assert.Contains("2 read:  2 new", output);
+                Assert.Equal(0, ToolRunner.Run(out output, "convert", "-feeduri:" + controller.FeedUrl, Login, Password, "-outdir:" + outDir));
                 Assert.Equal(ids.Select(id => id + ".ioc").OrderBy(f => f), Directory.GetFiles(outDir).Select(Path.GetFileName).OrderBy(f => f));
-                Assert.Contains("id=\"" + ids[0] + "\"", File.ReadAllText(Path.Combine(outDir, ids[0] + ".ioc")));
+                string written = File.ReadAllText(Path.Combine(outDir, ids[0] + ".ioc"));
+                Assert.Contains("id=\"" + ids[0] + "\"", written);
+                Assert.Contains("<description>Dropper seen in March</description>", written);
+                Assert.Contains(">evil.exe</Content>", written);
             }
         }
 
