@@ -529,7 +529,7 @@ namespace Quarizo.Apollo
 
             // Depth 2 adds the anomaly keys after the type, and depth 3 or more also adds the
             // per-section list.
-            if (depth > 1)
+            if (depth > 1 && this.DetectedAnomalies != null)
             {
                 foreach (string anomaly in this.DetectedAnomalies)
                 {
