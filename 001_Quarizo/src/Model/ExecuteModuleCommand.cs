@@ -201,7 +201,9 @@ namespace Quarizo.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Configuration is left out: ParameterListModuleConfig compares by value but hashes
+            // by reference.
+            return (Module == null ? 0 : Module.GetHashCode());
         }
 
         public event EventHandler<ValidateEventArgs> ValidationError;
