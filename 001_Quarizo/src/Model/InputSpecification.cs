@@ -118,7 +118,7 @@ namespace Quarizo.Model
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Count;
         }
         #endregion
     }
@@ -164,13 +164,13 @@ namespace Quarizo.Model
                     apply(o);
             }
 
-            // A nested script that is also a T is passed to apply twice: once as a command here,
-            // and again at the top of the recursive call.
+            // A nested script that is also a T is passed to apply once, at the top of the
+            // recursive call.
             foreach (ScriptCommand command in script.CommandList)
             {
                 {
                     T o = command as T;
-                    if (o != null)
+                    if (o != null && !(command is Script))
                         apply(o);
                 }
 
@@ -269,7 +269,7 @@ namespace Quarizo.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (commandList == null ? 0 : commandList.GetHashCode()) ^ chaining.GetHashCode();
         }
 
         public void Merge(Script script, bool overrideChaining)
@@ -299,7 +299,7 @@ namespace Quarizo.Model
             string mimeType = null;
             foreach (ScriptCommand command in this.CommandList)
             {
-                if (mimeType != null)
+                if (mimeType != null && this.Chaining == ChainingType.Implicit)
                     if (command.Input.MimeType != mimeType)
                         throw new ApplicationException(string.Format("{0} input type of \"{1}\" does not match previous command's implicit result type of \"{2}\".", command, command.Input, mimeType));
                 mimeType = command.Result.MimeType;
