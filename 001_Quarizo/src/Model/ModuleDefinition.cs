@@ -248,19 +248,31 @@ namespace Quarizo.Model
             {
                 try
                 {
-                    Version a = new Version(x.Module.Version);
-                    Version b = new Version(y.Module.Version);
+                    Version a = ParseVersion(x.Module.Version);
+                    Version b = ParseVersion(y.Module.Version);
 
+                    if (null == a) return null == b ? 0 : -1;
                     return a.CompareTo(b);
                 }
                 catch (Exception)
                 {
-                    // An unparsable or null version makes the comparison return -1 whichever side
-                    // fails, so the order of such entries is inconsistent and List.Sort may throw.
-                    return -1;
+                    // An unparsable or null version ranks below every parsable one (see ParseVersion).
+                    return 0;
                 }
             });
             return found[found.Count - 1];
+        }
+
+        private static Version ParseVersion(string s)
+        {
+            try
+            {
+                return null == s ? null : new Version(s);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
         public ModuleDefinition this[string name]
