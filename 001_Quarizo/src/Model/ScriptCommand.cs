@@ -91,14 +91,17 @@ namespace Quarizo.Model
         }
 
         /// <summary>
-        /// The hash uses Id while Equals ignores it, so equal commands can give different hash
-        /// codes and may not match as keys in a hashed collection.
+        /// The hash uses Input and Result, the same values Equals compares, so equal commands
+        /// give the same hash code.
         /// </summary>
         public override int GetHashCode()
         {
-            if (this.id == null) 
-                return 0;
-            return this.id.GetHashCode();
+            int hash = 0;
+            if (this.input != null)
+                hash = this.input.GetHashCode();
+            if (this.result != null)
+                hash = unchecked(hash * 31 + this.result.GetHashCode());
+            return hash;
         }
     }
 
@@ -223,7 +226,7 @@ namespace Quarizo.Model
         }
 
         /// <summary>
-        /// The hash comes from the script when one is set and otherwise from the base id.
+        /// The hash comes from the script when one is set and otherwise from the base hash.
         /// </summary>
         public override int GetHashCode()
         {
