@@ -122,7 +122,6 @@ namespace Quarizo.Model
         /// </summary>
         public static System.Xml.XmlQualifiedName GetXmlSchema(System.Xml.Schema.XmlSchemaSet schemas)
         {
-            System.Diagnostics.Debugger.Launch();
             // The schema is read once and cached in a static field for every later call. The
             // relative path resolves against the process's current directory, so a different
             // working directory can make the read fail.
