@@ -91,7 +91,7 @@ namespace Quarizo
             if (attrs.Length > 0)
             {
                 XmlRootAttribute xra = (XmlRootAttribute) attrs[0];
-                return xra.ElementName;
+                return string.IsNullOrEmpty(xra.ElementName) ? t.Name : xra.ElementName;
             }
             else return t.Name;
         }
@@ -173,14 +173,14 @@ namespace Quarizo
                 {
                     // Assigning NodeName fires NodeNameChanged, which creates or fills Term right
                     // away.
-                    pf.NodeName = xea.ElementName;
+                    if (!string.IsNullOrEmpty(xea.ElementName)) pf.NodeName = xea.ElementName;
                 }
                 XmlAttributeAttribute xaa = attr as XmlAttributeAttribute;
                 if (null != xaa)
                 {
                     // The prefix marks a node as an XML attribute rather than an element; it is
                     // trimmed off again when the keyword is built.
-                    pf.NodeName = string.Format("{0}{1}", AttributePrefix, xaa.AttributeName);
+                    pf.NodeName = string.Format("{0}{1}", AttributePrefix, string.IsNullOrEmpty(xaa.AttributeName) ? pf.Property.Name : xaa.AttributeName);
                 }
                 DisplayAttribute da = attr as DisplayAttribute;
                 if (null != da)
