@@ -39,6 +39,10 @@ namespace Quarizo {
             string[] parts;
             foreach( string arg in args ) {
                 parts = spliter.Split( arg, 3 );
+                if( currentName != null && parts[0].Length > 0 ) {
+                    // Not a switch: the whole argument is the pending switch's value.
+                    parts = new string[] { arg };
+                }
                 switch( parts.Length ) {
                     case 1:
                         if( currentName != null ) {
