@@ -135,9 +135,9 @@ namespace Quarizo
 			string path = null;
 			if (useCodebaseLocation)
 			{
-				// CodeBase is a URI string, so the directory is derived from that URI rather than
-				// from a file system path.
-				path = System.IO.Path.GetDirectoryName(assembly.CodeBase);
+				// CodeBase is a URI string, so it is converted to a local file system path before
+				// the directory is derived.
+				path = System.IO.Path.GetDirectoryName(new Uri(assembly.CodeBase).LocalPath);
 			}
 			else
 			{
