@@ -481,10 +481,10 @@ namespace Quarizo
                     // A value already of the property's exact type is set as-is. This covers
                     // string[] from AllowMultiple and typed default fields, such as the int
                     // DefaultVerbosity.
-                    if (val.GetType() != pd.PropertyType)
+                    if (val != null && val.GetType() != pd.PropertyType)
                     {
                         System.ComponentModel.TypeConverter tc = System.ComponentModel.TypeDescriptor.GetConverter(pd.PropertyType);
-                        if (tc.CanConvertFrom(val.GetType()) && tc.CanConvertTo(pd.PropertyType))
+                        if (tc.CanConvertFrom(val.GetType()) && (tc.CanConvertTo(pd.PropertyType) || pd.PropertyType.IsEnum))
                         {
                             val = tc.ConvertFrom(val);
                         }
