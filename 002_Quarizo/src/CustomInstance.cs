@@ -75,8 +75,8 @@ namespace Quarizo {
       if (o == null) {
         throw new ArgumentNullException("o");
       }
-      // Type must be the object's runtime type or derive from it.
-      if (!o.GetType().IsAssignableFrom(Type)) {
+      // The object's runtime type must be Type or derive from it.
+      if (!Type.IsAssignableFrom(o.GetType())) {
         throw new ApplicationException(string.Format("Object must be a {0}", Type));
       }
       if (this.Properties == null) {
