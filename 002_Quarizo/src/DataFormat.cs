@@ -651,11 +651,11 @@ namespace Quarizo
 
          if (result == null)
          {
-            // The extension includes its leading dot, e.g. ".jpg", so DefaultFileExtension has to
-            // hold the dot to match. The predefined "jpg" and "png" do not.
+            // The extension includes its leading dot, e.g. ".jpg"; DefaultFileExtension matches
+            // whether or not it holds the dot.
             string ext = Path.GetExtension(path);
             if (ext != null)
-               result = orderedKnownList.Find(delegate(DataFormat df) { return (ext.ToLower() == df.DefaultFileExtension); });
+               result = orderedKnownList.Find(delegate(DataFormat df) { return (ext.ToLower() == df.DefaultFileExtension || ext.ToLower().TrimStart('.') == df.DefaultFileExtension); });
          }
 
          if (result == null)
@@ -721,7 +721,8 @@ namespace Quarizo
          {
             string[] sets = dfa.MemberOf.Split(new char[] { ';' });
             foreach (string set in sets)
-               df.UserData.Update("set", set);
+               if (!df.UserData.Contains(new DictionaryEntry("set", set)))
+                  df.UserData.Add("set", set);
          }
          // Adds the format to each named set with no duplicate check, so calling it again for the
          // same format adds it twice.
