@@ -114,12 +114,13 @@ namespace Quarizo
                if (!match(type))
                   continue;
                DataFormat df = FromType(type);
-               // Contains uses DataFormat.Equals. With replaceExisting, the old entry stays and
-               // the new one is added after it.
+               // Contains uses DataFormat.Equals. With replaceExisting, the old entry is removed
+               // and the new one is added in its place at the end.
                if (list.Contains(df))
                {
                   if (!replaceExisting)
                      continue;
+                  list.RemoveAll(delegate(DataFormat d) { return df.Equals(d); });
                }
                list.Add(df);
             }
