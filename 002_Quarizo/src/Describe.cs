@@ -427,10 +427,10 @@ namespace Quarizo
 
         public static bool IsHtml(string text)
         {
-            // The DOCTYPE comparison is case-sensitive and culture-aware. The "<html>" check is
+            // The DOCTYPE comparison ignores case. The "<html>" check is
             // lowercased first. Only leading '\n' characters are skipped.
             bool HtmlDocTypeFound =
-                    text.TrimStart('\n').StartsWith(HtmlDocType);
+                    text.TrimStart('\n').StartsWith(HtmlDocType, StringComparison.OrdinalIgnoreCase);
 
             bool OldStyleHtmlDocTypeFound =
                 text.TrimStart('\n').ToLower().StartsWith("<html>");
@@ -513,10 +513,10 @@ namespace Quarizo
         /// </summary>
         public static System.Collections.Specialized.NameValueCollection RFC2253(string rfc2253string)
         {
-            // Part names must be uppercase letters or digits. Values stop at a space, comma or
+            // Part names must be uppercase letters or digits. Values stop at a comma or
             // semicolon, so escaped or quoted values are cut short. A repeated part such as OU
             // collects every value under one key.
-            Regex rx = new Regex(@"(?<part>[A-Z0-9]+)=(?<val>[^ ,;]+)");
+            Regex rx = new Regex(@"(?<part>[A-Z0-9]+)=(?<val>[^,;]*[^ ,;])");
             Match match = rx.Match(rfc2253string);
             System.Collections.Specialized.NameValueCollection col = new System.Collections.Specialized.NameValueCollection();
             for (; match.Success; match = match.NextMatch())
@@ -552,12 +552,15 @@ namespace Quarizo
 
             sb.AppendFormat("{0} (", node.Name);
             // Writes all but the last attribute followed by a separator, then the last one on its
-            // own. A node with no attributes makes index -1 throw.
+            // own. A node with no attributes writes nothing between the parentheses.
             for (int i = 0; i < node.Attributes.Count - 1; i++)
             {
                 sb.AppendFormat("{0}, ", XmlAttribute(node.Attributes[i]));
             }
-            sb.Append(XmlAttribute(node.Attributes[node.Attributes.Count - 1]));
+            if (node.Attributes.Count > 0)
+            {
+                sb.Append(XmlAttribute(node.Attributes[node.Attributes.Count - 1]));
+            }
             sb.Append(")");
 
             return sb.ToString();
