@@ -1,6 +1,7 @@
 namespace Quarizo
 {
     using System;
+    using System.Globalization;
     using System.Text;
     using System.Text.RegularExpressions;
     using System.Xml;
@@ -87,7 +88,7 @@ namespace Quarizo
             
             if (onlySeconds)
             {
-                sb.AppendFormat("T{0:0.#######}S", span.TotalSeconds);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "T{0:0.#######}S", span.TotalSeconds);
                 return sb.ToString();
             }
 
@@ -196,7 +197,7 @@ namespace Quarizo
                 string secsString = m.Groups["secs"].Value;
                 if (!string.IsNullOrEmpty(secsString))
                 {
-                    span += TimeSpan.FromSeconds(System.Convert.ToDouble(secsString));
+                    span += TimeSpan.FromSeconds(System.Convert.ToDouble(secsString, CultureInfo.InvariantCulture));
                 }
 
                 string minsString = m.Groups["mins"].Value;
