@@ -37,16 +37,18 @@ namespace Quarizo.Net {
         }
 
         public static string Detect(Stream input) {
-            using (BufferedStream hdr = new BufferedStream(input, 4)) {
-                byte[] buffer = new byte[4];
+            long origin = input.CanSeek ? input.Position : -1;
+            byte[] buffer = new byte[4];
 
-                int read = hdr.Read(buffer, 0, 4);
-                if (read < 4) {
-                    return null; // no follow on data available
-                }
-
-                return Detect(buffer, 0);
+            int read = input.Read(buffer, 0, 4);
+            if (origin >= 0) {
+                input.Position = origin;
             }
+            if (read < 4) {
+                return null; // no follow on data available
+            }
+
+            return Detect(buffer, 0);
         }
 
         public static string Detect(string localPath) {
