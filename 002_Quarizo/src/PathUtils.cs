@@ -11,7 +11,7 @@ namespace Quarizo
     public sealed class PathUtils
     {
         // Fields
-        private static Regex extRegex = new Regex(@"\\[^\.]*(?<ext>\..+)$");
+        private static Regex extRegex = new Regex(@"(?:^|\\)[^\\\.]*(?<ext>\.[^\\]+)$");
         public const string DefaultUniqueFormat = "{0}[{1,2:D2}]{2}";
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace Quarizo
                 Uri uri = new Uri(path);
                 if (uri.IsFile)
                 {
-                    return uri.AbsolutePath;
+                    return uri.LocalPath;
                 }
             }
 
