@@ -81,10 +81,27 @@ namespace Quarizo
 			// default(TNew) is null only for reference types, which get new TNew(). Value types
 			// start from default(TNew).
 			TNew newinst = (default(TNew) == null) ? new TNew() : default(TNew);
+			// Value types are boxed once so that every property is set on the same copy.
+			object boxed = newinst;
 			// When the type names differ, the copy is skipped and the new instance is returned
 			// unchanged.
-			CopyMemberwiseAnonymousSource(newinst, oldinst);
-			return newinst;
+			if (oldinst.GetType().Name == typeof(TNew).Name)
+				CopyPropertiesInto(typeof(TNew), boxed, oldinst);
+			return (TNew)boxed;
+		}
+
+		private static void CopyPropertiesInto(Type newt, object target, object oldinst)
+		{
+			Dictionary<string, PropertyDescriptor> oldname2pd = new Dictionary<string, PropertyDescriptor>();
+			BuildNameToPropertyDescriptorMap(oldinst.GetType(), oldname2pd);
+			Dictionary<string, PropertyDescriptor> newname2pd = new Dictionary<string, PropertyDescriptor>();
+			BuildNameToPropertyDescriptorMap(newt, newname2pd);
+			foreach (string newpdname in newname2pd.Keys)
+			{
+				if (!oldname2pd.ContainsKey(newpdname))
+					continue;
+				newname2pd[newpdname].SetValue(target, oldname2pd[newpdname].GetValue(oldinst));
+			}
 		}
 	}
 }
