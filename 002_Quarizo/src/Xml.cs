@@ -272,12 +272,13 @@ namespace Quarizo {
         /// <returns>an Xml Serializer instance for this type</returns>
         protected static Xml FindXml( Type type, params Type[] extraTypes ) {
             string ident = HashTypeSet( type, extraTypes );
-            // Check-then-add; concurrent first calls for one key may build two instances, and the
-            // last one stored is kept.
-            if( !xmls.ContainsKey( ident ) ) {
-                xmls[ident] = new Xml( type, extraTypes );
+            // Check-then-add under a lock on the pool, so one instance is built and kept per key.
+            lock( xmls ) {
+                if( !xmls.ContainsKey( ident ) ) {
+                    xmls[ident] = new Xml( type, extraTypes );
+                }
+                return xmls[ident];
             }
-            return xmls[ident];
         }
         #endregion
 
@@ -391,8 +392,8 @@ namespace Quarizo {
         /// <param name="extraTypes">See <see cref="System.Xml.Serialization.XmlSerializer.FromTypes"/></param>
         /// <returns>a new instance of type TConcrete</returns>
         public static object Deserialize( XmlReader reader, Type type, params Type[] extraTypes ) {
-            // Only the root type forms the pool key here; extraTypes passed in are not used.
-            using( Xml xml = Xml.FindXml( type ) ) {
+            // The root type and extraTypes together form the pool key here.
+            using( Xml xml = Xml.FindXml( type, extraTypes ) ) {
                 return xml.Deserialize( reader );
             }
         }
