@@ -22,8 +22,8 @@ namespace Quarizo {
         /// </summary>
         public static void ConfigureWeakSslWarnings() {
 
-            // Force failure if server does not support TLS
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls;
+            // Force failure if server does not support TLS; TLS 1.2 is used where the server offers it
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             // Override default certificate checking
             ServicePointManager.ServerCertificateValidationCallback =
@@ -84,7 +84,7 @@ namespace Quarizo {
 
                 return XmlReader.Create(inputUri, xrs);
             } else {
-                return XmlReader.Create(inputUri);
+                return XmlReader.Create(inputUri, xrs);
             }
         }
 

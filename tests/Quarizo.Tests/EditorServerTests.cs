@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using IndicatorEditor;
 using Quarizo.Model;
 using Xunit;
@@ -16,9 +15,6 @@ namespace Quarizo.Tests
     {
         static NetworkMirController Connect(ControllerStandIn standIn, string password)
         {
-            // ioctool's commands run earlier in this process force TLS 1.0 process-wide
-            // (XmlReaderUtils.ConfigureWeakSslWarnings); the editor runs in a process of its own.
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             ServerInfo info = new ServerInfo();
             info.hostname = "localhost";
             info.port = standIn.HttpsPort;
