@@ -77,7 +77,7 @@ namespace Quarizo
 
             // DOC-27512 - Email data extractor fails if there are namespaces..
             XmlAttribute xsAttribute = xmlDocument.CreateAttribute("xmlns", "xs", "http://www.w3.org/2000/xmlns/");
-            xsAttribute.Value = "http://www.w3.org/2001/XMLSchema-instance";
+            xsAttribute.Value = "http://www.w3.org/2001/XMLSchema";
             
             xmlDocument.DocumentElement.Attributes.Append(xsdAttribute);
             xmlDocument.DocumentElement.Attributes.Append(xsiAttribute);
@@ -99,7 +99,7 @@ namespace Quarizo
 
             // DOC-27512 - Email data extractor fails if there are namespaces..
             XmlAttribute xsAttribute = xmlDocument.CreateAttribute("xmlns", "xs", "http://www.w3.org/2000/xmlns/");
-            xsAttribute.Value = "http://www.w3.org/2001/XMLSchema-instance";
+            xsAttribute.Value = "http://www.w3.org/2001/XMLSchema";
             
             xmlDocument.DocumentElement.Attributes.Append(xsdAttribute);
             xmlDocument.DocumentElement.Attributes.Append(xsiAttribute);
