@@ -131,7 +131,7 @@ namespace IndicatorEditor
                             break;
                         case "containsnot":
                         case "isnot":
-                            format = "({0} [(translate((.), '-T:Z', '') <= '{1}') and (translate((.), '-T:Z', '') >= '{2}')])";
+                            format = "({0} [(translate((.), '-T:Z', '') < '{1}') or (translate((.), '-T:Z', '') > '{2}')])";
                             break;
                         default:
                             // An unrecognised condition throws, and the exception escapes the
@@ -161,7 +161,7 @@ namespace IndicatorEditor
                     }
                     // A date without " TO " is compared as lowercased text, like any other string
                     // item.
-                    filter = string.Format(format, path, item.Content.Content.ToLower());
+                    filter = string.Format(format, path, item.Content.Content.ToLower().Replace("'", "''"));
                 }
             }
             else if (item.Content.Type == "int")
@@ -183,7 +183,7 @@ namespace IndicatorEditor
                             break;
                         case "containsnot":
                         case "isnot":
-                            format = "(({0} <= {1}) and ({0} >= {2}))";
+                            format = "(({0} < {1}) or ({0} > {2}))";
                             break;
                         default:
                             throw new NotImplementedException();
@@ -214,29 +214,29 @@ namespace IndicatorEditor
                 {
                     case "contains":
                         format = "({0} [contains(lower-case(.), '{1}')])";
-                        filter = string.Format(format, path, item.Content.Content.ToLower());
+                        filter = string.Format(format, path, item.Content.Content.ToLower().Replace("'", "''"));
                         break;
                     case "containsnot":
                         format = "(not ({0} [contains(lower-case(.), '{1}')]))";
-                        filter = string.Format(format, path, item.Content.Content.ToLower());
+                        filter = string.Format(format, path, item.Content.Content.ToLower().Replace("'", "''"));
                         break;
                     case "is":
                         format = "({0} [(lower-case(.) = '{1}')])";
-                        filter = string.Format(format, path, item.Content.Content.ToLower());
+                        filter = string.Format(format, path, item.Content.Content.ToLower().Replace("'", "''"));
                         break;
                     case "isnot":
                         format = "(not ({0} [(lower-case(.) = '{1}')]))";
-                        filter = string.Format(format, path, item.Content.Content.ToLower());
+                        filter = string.Format(format, path, item.Content.Content.ToLower().Replace("'", "''"));
                         break;
                     case "matches":
                         // The flag 'i' makes the match case-insensitive and 's' lets '.' match
                         // newlines, so the pattern is passed through without lowercasing.
                         format = "({0} [matches(., '{1}', 'is')])";
-                        filter = string.Format(format, path, item.Content.Content.ToString());
+                        filter = string.Format(format, path, item.Content.Content.ToString().Replace("'", "''"));
                         break;
                     case "matchesnot":
                         format = "(not ({0} [matches(., '{1}', 'is')]))";
-                        filter = string.Format(format, path, item.Content.Content.ToString());
+                        filter = string.Format(format, path, item.Content.Content.ToString().Replace("'", "''"));
                         break;
 
                     default:

@@ -250,7 +250,7 @@ namespace Quarizo
                     text = (text.Replace("Z", ""));
                     // Removing T turns " TO " into " O ", so splitting on 'O' yields the two
                     // bounds. For example, "[2020-01-01T00:00:00Z TO 2020-01-02T00:00:00Z]" gives
-                    // "20200101000000 " and " 20200102000000", with the spaces kept.
+                    // "20200101000000 " and " 20200102000000", trimmed below.
                     var txtWords = text.Split('O');
                     switch (item.Condition)
                     {

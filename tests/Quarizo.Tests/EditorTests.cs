@@ -203,9 +203,11 @@ namespace Quarizo.Tests
         [InlineData("string", "matches", "^Ev.l$", "(name [matches(., '^Ev.l$', 'is')])")]
         [InlineData("string", "matchesnot", "^Ev.l$", "(not (name [matches(., '^Ev.l$', 'is')]))")]
         [InlineData("int", "is", "5", "(name=5)")]
-        [InlineData("int", "isnot", "[1,000 TO 2,000]", "((name <= 1000) and (name >= 2000))")]
+        [InlineData("int", "isnot", "[1,000 TO 2,000]", "((name < 1000) or (name > 2000))")]
         [InlineData("date", "is", "[2020-01-02T03:04:05Z TO 2020-02-02T03:04:05Z]", "(name [(translate((.), '-T:Z', '') >= '20200102030405') and (translate((.), '-T:Z', '') <= '20200202030405')])")]
+        [InlineData("date", "isnot", "[2020-01-02T03:04:05Z TO 2020-02-02T03:04:05Z]", "(name [(translate((.), '-T:Z', '') < '20200102030405') or (translate((.), '-T:Z', '') > '20200202030405')])")]
         [InlineData("date", "isnot", "2020-01-02", "(not (name [(lower-case(.) = '2020-01-02')]))")]
+        [InlineData("string", "is", "O'Brien", "(name [(lower-case(.) = 'o''brien')])")]
         public void FilterSetTurnsEachConditionIntoXPath(string type, string condition, string content, string expected)
         {
             IndicatorOfCompromise ioc = Indicator("a");
