@@ -289,12 +289,12 @@ namespace IndicatorEditor
 
 		#region ToBytes
 		/// <summary>
-		/// Indented XML with two-space indentation, encoded as ASCII.
+		/// Indented XML with two-space indentation, encoded as UTF-8 without a byte order mark.
 		/// </summary>
 		public static byte[] ToBytes(IndicatorOfCompromise ioc)
 		{
 			MemoryStream memoryStream = new MemoryStream();
-			XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.ASCII);
+			XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, new UTF8Encoding(false));
 			xmlTextWriter.Formatting = Formatting.Indented;
 			xmlTextWriter.IndentChar = ' ';
 			xmlTextWriter.Indentation = 2;
@@ -311,7 +311,7 @@ namespace IndicatorEditor
 		public static bool IocContainsString(IndicatorOfCompromise ioc, string keyword)
 		{
 			byte[] bytes = IndicatorHelper.ToBytes(ioc);
-			string content = Encoding.ASCII.GetString(bytes).ToLower();
+			string content = Encoding.UTF8.GetString(bytes).ToLower();
 			return content.Contains(keyword.ToLower());
 		}
 		#endregion
