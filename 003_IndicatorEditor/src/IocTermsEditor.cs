@@ -84,6 +84,9 @@ namespace IndicatorEditor
             else
             {
                 currentTermFile = termsManager.TermFiles[fileDataGridView.SelectedRows[0].Index];
+                // Allows a new row to be started for the selected file; it is switched off while
+                // no file is selected.
+                termDataGridView.AllowUserToAddRows = true;
                 if (currentTermFile.Terms.Terms.Count == 0)
                 {
                     // A file with no terms still gets one blank row to type the first term into.
@@ -91,13 +94,8 @@ namespace IndicatorEditor
                 }
                 else
                 {
-                    termDataGridView.RowCount = currentTermFile.Terms.Terms.Count;
-                    if(previousSelectedRow != -1)
-                        termDataGridView.RowCount += 1;
+                    termDataGridView.RowCount = currentTermFile.Terms.Terms.Count + 1;
                 }
-                // Allows a new row to be started for the selected file; it is switched off while
-                // no file is selected.
-                termDataGridView.AllowUserToAddRows = true;
                 termDataGridView.Invalidate();
                 previousSelectedRow = fileDataGridView.SelectedRows[0].Index;
             }
@@ -206,6 +204,7 @@ namespace IndicatorEditor
             foreach (Quarizo.Model.IocTerm term in list)
             {
                 currentTermFile.Terms.Terms.Remove(term);
+                MarkCurrentFileDirty();
                 // One grid row is dropped per removed term, so RowCount stays in step with the
                 // term list.
                 termDataGridView.RowCount -= 1;
@@ -297,7 +296,12 @@ namespace IndicatorEditor
                 return;
 
             if (e.ColumnIndex == 1)     // description column
+            {
                 termsManager.TermFiles[e.RowIndex].Terms.Description = (string)e.Value;
+                dirtyDocs[e.RowIndex] = true;
+                foreach (DataGridViewCell cell in fileDataGridView.Rows[e.RowIndex].Cells)
+                    cell.Style = dirtyStyle;
+            }
         }
 
         private void addFileBtn_Click(object sender, EventArgs e)
