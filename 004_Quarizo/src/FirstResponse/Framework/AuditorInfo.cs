@@ -53,8 +53,8 @@ namespace FirstResponse.Framework
 
         public bool Stateless
         {
-            get { return stateful; }
-            set { stateful = value; }
+            get { return !stateful; }
+            set { stateful = !value; }
         }
         public string ContentType
         {
