@@ -83,7 +83,7 @@ namespace FirstResponse.Framework {
 				// With the default format, 26h5m3s gives "1 day  2 hours  5 minutes  3 seconds"
 				// after trimming. Units that are zero are left out, except seconds, which become
 				// "0".
-				return FormatTimeSpan(ts, "DDDDhhhhmmmmssss");
+				return FormatTimeSpan(ts, "ddddhhhhmmmmssss");
 			}
 			else {
 				// output full timespan.ToString()
@@ -114,8 +114,10 @@ namespace FirstResponse.Framework {
 				}
 				else {
 					// 12d or 0. 
-					output = output.Replace("dd", string.Format("{0:0}d ", ts.Days));
-					output = output.Replace("d", string.Format("{0:0}.", ts.Days));
+					if (output.IndexOf("dd") > -1)
+						output = output.Replace("dd", string.Format("{0:0}d ", ts.Days));
+					else
+						output = output.Replace("d", string.Format("{0:0}.", ts.Days));
 				}
 
 				// 15 hours
