@@ -32,7 +32,7 @@ namespace Quarizo
         }
 
         /// <summary>
-        /// HeaderFieldList.ToString expects this to be non-null.
+        /// May be null; HeaderFieldList.ToString then writes the field alone.
         /// </summary>
         public NameValueCollection ParameterValues
         {

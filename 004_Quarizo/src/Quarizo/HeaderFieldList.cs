@@ -42,16 +42,17 @@ namespace Quarizo
                 string field = HeaderSerializer.HeaderEncode(hf.Field);
                 sb.Append(field);
 
-                foreach (string k in hf.ParameterValues.AllKeys)
-                {
-                    string[] vs = hf.ParameterValues.GetValues(k);
-                    foreach (string v in vs)
+                if (hf.ParameterValues != null)
+                    foreach (string k in hf.ParameterValues.AllKeys)
                     {
-                        // Parameter names are written as they are, unencoded. Only the values are
-                        // encoded and quoted.
-                        sb.AppendFormat(";{0}=\"{1}\"", k, HeaderSerializer.HeaderEncode(v));
+                        string[] vs = hf.ParameterValues.GetValues(k);
+                        foreach (string v in vs)
+                        {
+                            // Parameter names are written as they are, unencoded. Only the values are
+                            // encoded and quoted.
+                            sb.AppendFormat(";{0}=\"{1}\"", k, HeaderSerializer.HeaderEncode(v));
+                        }
                     }
-                }
                 return sb.ToString();
             });
             string ret = CollectionUtils.Join(vals, ", ");
