@@ -51,7 +51,7 @@ namespace Quarizo.Model
             {
                 base.Controller = value;
                 // Bind the host and docs controllers
-				BindToMyController(host, documents);
+				BindToMyController(host, documents, manifest, resultset);
             }
         }
 
@@ -79,7 +79,7 @@ namespace Quarizo.Model
             get
             {
                 // We can only go one deeper if we've already updated the documents
-                if (Documents.HasItems())
+                if (Documents != null && Documents.HasItems())
                     return true;
 
                 return false;
