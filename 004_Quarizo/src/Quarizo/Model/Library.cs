@@ -34,7 +34,7 @@ namespace Quarizo.Model
             Resource copy = base.CreateCopy(includeAddress);
 
             Library library = copy as Library;
-            if (library != null)
+            if (library != null && this.DefaultContainer != null)
             {
                 // Create a shallow copy of the default container for detached indirect
                 // edit scenarios in which the library uses a virtualized resource container
