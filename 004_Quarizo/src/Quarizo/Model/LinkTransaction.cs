@@ -46,10 +46,10 @@ namespace Quarizo.Model
             {
                 foreach (LinkOperation linkOperation in this.Operations)
                 {
-                    if (linkOperation == null)
+                    if (linkOperation == null || linkOperation.Issues == null)
                         continue;
 
-                    // Operations with a null issue list throw here, since only null operations are
+                    // Null operations and operations with a null issue list are
                     // skipped.
                     foreach (Issue issue in linkOperation.Issues)
                     {
