@@ -269,25 +269,26 @@ namespace Quarizo.Model
                     FilterSpec filter = null;
 
                     StringEnumConverter<FilterOperator> fo = new StringEnumConverter<FilterOperator>();
+                    bool inverted = op.StartsWith("!");
+                    if (val.StartsWith("!,")) { inverted = true; val = val.Substring(2); }
                     string[] fields = val.Split(new string[] { ","}, StringSplitOptions.RemoveEmptyEntries);
-                    if (fields.Length >= 3)
+                    if (fields.Length >= 2)
                     {
                         // Every field after the name and the operator is a value. For example,
-                        // name,eq,"a","b" gives the values a and b.
+                        // name,eq,"a","b" gives the values a and b, and name,isnull gives none.
                         string[] vfields = new string[fields.Length - 2];
 
                         for (int i = 2; i < fields.Length; i++)
                             vfields[i - 2] = fields[i].Trim('"');
 
-                        // Inversion comes only from the "!filter" key, whereas BuildQuery writes
-                        // it as a leading "!," inside the value.
-                        filter = FilterSpec.Create(op.StartsWith("!"), fo.StringToEnum(fields[1]), vfields);
+                        // Inversion comes from the "!filter" key or from a leading "!," inside
+                        // the value, as BuildQuery writes it.
+                        filter = FilterSpec.Create(inverted, fo.StringToEnum(fields[1]), vfields);
                         filter.FieldName = fields[0];
                     }
 
-                    // A filter with fewer than three fields is still added to the list, as a null
-                    // entry.
-                    mirUsp.IncludeFilter.Add(filter);
+                    // A filter without a name and an operator is not added to the list.
+                    if (filter != null) mirUsp.IncludeFilter.Add(filter);
                 }
                 else if (op == "title")
                 {
@@ -384,11 +385,11 @@ namespace Quarizo.Model
                 if (ReduceTimeStampValuePrecision)
                 {
                     string result = string.Format("{0:o}", o);
-                    // This trims both '0' and 'Z' from the end, so a value whose seconds end in
-                    // zero loses those digits too. For example, "...:10.0000000Z" becomes "...:1."
-                    // and then "...:1.Z".
-                    result = result.TrimEnd(new char[] { '0', 'Z' });
-                    result += "Z";
+                    // Only the seven fractional digits are trimmed, and the dot is dropped when
+                    // none remain. The kind suffix is kept as it is.
+                    int dot = result.IndexOf('.');
+                    string fraction = result.Substring(dot, 8).TrimEnd('0').TrimEnd('.');
+                    result = result.Substring(0, dot) + fraction + result.Substring(dot + 8);
                     o = result;
                 }
                 else
