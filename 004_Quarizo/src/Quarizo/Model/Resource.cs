@@ -307,8 +307,8 @@ namespace Quarizo.Model
 
         void Resource_ControllerChanging( object sender, EventArgs e )
         {
-            // Detaches from the outgoing controller before it is replaced. No handler in the shown
-            // code subscribes to ResourceChanged again.
+            // Detaches from the outgoing controller before it is replaced. OnControllerChanged
+            // subscribes to the new controller's ResourceChanged.
             if ( Controller == null ) return;
             Controller.ResourceChanged -= new EventHandler<CollaborationEventArgs>( Controller_ResourceChanged );
         }
@@ -316,6 +316,7 @@ namespace Quarizo.Model
         protected virtual void OnControllerChanged( object sender, EventArgs e )
         {
             if ( Controller == null ) return;
+            Controller.ResourceChanged += new EventHandler<CollaborationEventArgs>( Controller_ResourceChanged );
             // Passes the new controller down to the attributes container if it has none.
             BindToMyController( new object[] { attributes } );
         }
@@ -2010,7 +2011,9 @@ namespace Quarizo.Model
                             Upload( destinationDocument.Content.Address, sourceDocument.Content );
                         }
 
-                        destinationDocument.Content.LastModified = sourceDocument.Content.LastModified;
+                        if ( sourceDocument != null && sourceDocument.Content != null &&
+                             destinationDocument != null && destinationDocument.Content != null )
+                            destinationDocument.Content.LastModified = sourceDocument.Content.LastModified;
 
                         r.UpdateFrom( dst );
 
@@ -2020,7 +2023,8 @@ namespace Quarizo.Model
                         // obtain the freshness information
                         r.Update();
                         // refresh the data content
-                        sourceDocument.Content.Update( true );
+                        if ( sourceDocument != null && sourceDocument.Content != null )
+                            sourceDocument.Content.Update( true );
 
                         // populate the output with the resources that were committed
                         CommittedResources.Add( r );
