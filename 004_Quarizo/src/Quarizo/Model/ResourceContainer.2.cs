@@ -32,6 +32,7 @@ namespace Quarizo.Model
 		#region ResourceContainer
 
 		public ResourceContainer() {
+			ControllerChanging += new EventHandler(ResourceContainer_ControllerChanging);
 			ControllerChanged += new EventHandler(ResourceContainer_ControllerChanged);
 			ResourceBuilder = new ResourceBuilder();
 		}
@@ -92,9 +93,17 @@ namespace Quarizo.Model
 			}
 		}
 
+		void ResourceContainer_ControllerChanging(object sender, EventArgs e)
+		{
+			if (Controller != null)
+				Controller.ResourceChanged -= new EventHandler<CollaborationEventArgs>(Controller_ResourceChanged);
+		}
+
 		void ResourceContainer_ControllerChanged(object sender, EventArgs e)
 		{
 			ResourceBuilder.Controller = Controller;
+			if (Controller != null)
+				Controller.ResourceChanged += new EventHandler<CollaborationEventArgs>(Controller_ResourceChanged);
 		}
 		public void Reset()
 		{
@@ -150,6 +159,7 @@ namespace Quarizo.Model
 			int index = FindByAddressToRemove(href,false);
 			if(index < 0) return;
 			items.RemoveAt(index);
+			count = -1;
 		}
 		public void RemoveByAddress(string href)
 		{
@@ -157,6 +167,7 @@ namespace Quarizo.Model
 			int index = FindByAddress(href,false);
 			if(index < 0) return;
 			items.RemoveAt(index);
+			count = -1;
 		}
 
 		public override Type ResourceType { get { return typeof(T); } }
@@ -301,6 +312,7 @@ namespace Quarizo.Model
 				{
 					Resource listResource = (Resource)Items[index];
 					items.RemoveAt(index);
+					count = -1;
 					// The item is detached from the local list first and only then told to leave
 					// its container.
 					listResource.RemoveFromContainer();
@@ -364,7 +376,7 @@ namespace Quarizo.Model
 			get
 			{
 				// -1 means unknown; the first read with loaded items fixes the value, and it is
-				// not recomputed when items change afterwards.
+				// reset when items are added or removed.
 				if(count == -1)
 					if(items != null)
 						count = items.Count;
@@ -383,6 +395,7 @@ namespace Quarizo.Model
 			// the value that was passed in.
 			T result = (T)Controller.Create(Address, value);
 			Items.Add(result);
+			count = -1;
 			return result;
 		}
 		public virtual void CheckAdd(T value)
@@ -516,6 +529,7 @@ namespace Quarizo.Model
 			if (items == null)
 				items = new TCollection();
 			items.Add(obj);
+			count = -1;
         }
         #endregion
 
@@ -603,6 +617,7 @@ namespace Quarizo.Model
 			// Throws a NullReferenceException if the collection has not been loaded yet, because
 			// items is never created here.
 			items.Add(value);
+			count = -1;
 			return value;
 		}
 
