@@ -236,7 +236,7 @@ namespace Quarizo.Model
                 if( AuditResults == null )
                     return false;
 
-                return AuditResults.HasItems() || AnalysisResults.HasItems();
+                return AuditResults.HasItems() || ( AnalysisResults != null && AnalysisResults.HasItems() );
             }
         }
 
