@@ -148,9 +148,8 @@ namespace Quarizo.Model
         public IList<IDisplayable> GetChildren()
         {
             IList<IDisplayable> childrenList = new List<IDisplayable>();
-            // Results is dereferenced without a null check, so this throws while no result
-            // container is set. GetList, by contrast, guards against it.
-            IList resourceList = Results.GetList();
+            // GetList returns null while no result container is set, which yields no children.
+            IList resourceList = GetList();
             if (resourceList == null)
                 return new IDisplayable[0];
             // Each list item is cast to NamedResource, so an entry of another type throws here
