@@ -262,6 +262,7 @@ namespace Quarizo.Model
             UpdateStatusCommand usc = new UpdateStatusCommand();
             usc.Controller = controller;
             usc.UpdatedStatus = this;
+            usc.IgnoreCache = readThrough;
             // The handler removes itself once the run completes, so each command notifies exactly
             // once.
             usc.RunCompleted += new EventHandler(usc_RunCompleted);
@@ -357,8 +358,8 @@ namespace Quarizo.Model
                 try
                 {
                     // Uses the controller of the Status being updated, not the command's own
-                    // Controller, and this overload takes no IgnoreCache.
-                    StatusList res = (StatusList)UpdatedStatus.Controller.Get(this.UpdatedStatus.Address, typeof(StatusList));
+                    // Controller, and honours IgnoreCache.
+                    StatusList res = (StatusList)UpdatedStatus.Controller.Get(this.UpdatedStatus.Address, IgnoreCache, typeof(StatusList));
                     if ((res != null && ((List<Status>)res).Count > 0))
                     {
                         this.UpdatedStatus = ((List<Status>)res)[0];
