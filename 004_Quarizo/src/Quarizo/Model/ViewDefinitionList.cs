@@ -53,9 +53,9 @@ namespace Quarizo.Model
         {
             get
             {
-                // Lookup is case-sensitive, unlike IsViewDefinitionAvailable, and First throws
+                // Lookup is case-insensitive, like IsViewDefinitionAvailable, and First throws
                 // InvalidOperationException when no view has this name.
-                ViewDefinition _viewDefiniton = this.Where(v => v.Name != null && v.Name == name).First();
+                ViewDefinition _viewDefiniton = this.Where(v => v.Name != null && string.Equals(v.Name, name, StringComparison.CurrentCultureIgnoreCase)).First();
                 return _viewDefiniton;
             }
             set
