@@ -59,9 +59,9 @@ namespace Quarizo.Model
 
 		/// <summary>
 		/// An XmlAttribute can only hold a simple value, so XmlSerializer cannot map a Type-valued
-		/// property this way.
+		/// property this way; the type is written through FieldTypeName instead.
 		/// </summary>
-		[XmlAttribute("FieldType")]
+		[XmlIgnore]
 		public Type FieldType
 		{
 			get
@@ -77,6 +77,20 @@ namespace Quarizo.Model
 					this.fieldType = value;
 					this.OnPropertyChanged("FieldType");
 				}
+			}
+		}
+
+		[XmlAttribute("FieldType")]
+		public string FieldTypeName
+		{
+			get
+			{
+				return this.FieldType == null ? null : this.FieldType.AssemblyQualifiedName;
+			}
+
+			set
+			{
+				this.FieldType = string.IsNullOrEmpty(value) ? null : Type.GetType(value);
 			}
 		}
 
