@@ -41,7 +41,7 @@ namespace Quarizo.Model
             // The raw field name also serves as display name and description, since the field
             // carries nothing friendlier.
             fieldDefinition.DisplayName = field.Name;
-            fieldDefinition.DisplayType = field.XsType;
+            fieldDefinition.DisplayType = field.XsType ?? string.Empty;
             // Every built field can be filtered, shown in the grid and sorted; the view builder
             // checks this text for "Grid" to make the column visible.
             fieldDefinition.DisplayContext = "Filter:Grid:Sort";
