@@ -187,8 +187,18 @@ namespace Quarizo.Model
                 return;
 
             // These fields are assigned directly instead of through the setters, so the cached
-            // library shortcuts below are not cleared and can still point at the old instances.
+            // library shortcuts are cleared here and looked up again from the new libraries.
             libraries = workspace.libraries;
+            jobLibrary = null;
+            attributeLibrary = null;
+            queueLibrary = null;
+            indicatorLibrary = null;
+            queuedJobLibrary = null;
+            hostLibrary = null;
+            auditResultsLibrary = null;
+            analysisResultLibrary = null;
+            searchFolderLibrary = null;
+            documentLibrary = null;
             search = workspace.search;
             bulkService = workspace.bulkService;
             BindToMyController(libraries);
