@@ -40,8 +40,9 @@ namespace Quarizo
 		/// </summary>
 		public void StartTiming(DateTime now)
 		{
-			if (this.timing == null ||
-				!this.timing.TimeStarted.HasValue)
+			if (this.timing == null)
+				this.timing = new TimingInfo();
+			if (!this.timing.TimeStarted.HasValue)
 				this.timing.TimeStarted = now;
 		}
 
@@ -103,7 +104,7 @@ namespace Quarizo
 				return 1;
 			TimingInfo myTime = this.Timing;
 			TimingInfo profTime = prog.Timing;
-			if (myTime == null) return -1;
+			if (myTime == null) return profTime == null ? 0 : -1;
 			if (profTime == null) return 1;
 			return myTime.CompareTo(profTime);
 		}
