@@ -17,7 +17,7 @@ namespace Quarizo
         /// place to fill it in at run time.
         /// </summary>
         private T provider;
-        public T Provider { get { return provider; } set { provider = value; } }
+        public T Provider { get { if ( provider == null ) OnProviderRequired(); return provider; } set { provider = value; } }
 
         private string helpText;
         public string HelpText { get { return helpText; } set { helpText = value; } }
