@@ -183,10 +183,10 @@ namespace Quarizo
 			// DateTime.MinValue marks an absent date and is shown as "never".
 			if (DateTime.MinValue == future) return "never";
 
-			// The difference is taken against local now. Future dates give a negative span and
+			// The difference is taken against UTC now. Future dates give a negative span and
 			// fall through to "less than a minute".
-			DateTime now = DateTime.Now;
-			TimeSpan diff = now - future;
+			DateTime now = DateTime.UtcNow;
+			TimeSpan diff = now - (future.Kind == DateTimeKind.Local ? future.ToUniversalTime() : future);
 			string relativeVal = string.Empty;
 
 			if (diff.TotalDays > daysBeforeAbsolute) return string.Format(absoluteFormat, future);
