@@ -22,7 +22,7 @@ namespace Quarizo
 				return 1;
 
 			if (!TimeStarted.HasValue)
-				return -1;
+				return that.TimeStarted.HasValue ? -1 : 0;
 			if (!that.TimeStarted.HasValue)
 				return 1;
 
