@@ -602,7 +602,7 @@ namespace Quarizo
         {
             get
             {
-                return GetAddressNoQuery() != GetAddressNoQuery();
+                return !string.IsNullOrEmpty(Address) && Address.IndexOf('?') >= 0;
             }
         }
 
