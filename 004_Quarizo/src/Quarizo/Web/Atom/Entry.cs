@@ -25,7 +25,7 @@ namespace Quarizo.Web.Atom
             // ValidationError handler sets Cancel, otherwise the parent link is added with an
             // empty href.
             if (string.IsNullOrEmpty(newParent.SelfLinkHref))
-                if (!OnValidationError("Attempt to set a parent with an empty 'self' link."))
+                if (OnValidationError("Attempt to set a parent with an empty 'self' link."))
                     return;
             
             // Remove all previous parent links.
@@ -380,7 +380,7 @@ namespace Quarizo.Web.Atom
 
             // atom:entry elements MUST NOT contain more than one atom:link element with a rel attribute value of "alternate" that has the same combination of type and hreflang attribute values.
             if (this.Links != null)
-                if (this.Links.FindAll(l => l.Rel == "alternate" && Links.Find(l2 => l2.Type == l.Type && l2.HrefLang == l.HrefLang) != null).Count > 1)
+                if (this.Links.FindAll(l => l.Rel == "alternate" && Links.Find(l2 => !object.ReferenceEquals(l2, l) && l2.Rel == "alternate" && l2.Type == l.Type && l2.HrefLang == l.HrefLang) != null).Count > 1)
                     if (OnValidationError("atom:entry elements MUST NOT contain more than one atom:link element with a rel attribute value of \"alternate\" that has the same combination of type and hreflang attribute values."))
                         return;
 
