@@ -66,13 +66,14 @@ namespace Quarizo.Web.Atom
                 newest = null;
                 return;
             }
-            // An entry with no Updated date is always placed after the other one, so undated
-            // entries end up as "newest"; if y.Updated is null the result depends on
-            // Date.CompareTo.
+            // An entry with no Updated date is placed after dated entries, so undated
+            // entries end up as "newest"; two undated entries compare as equal.
             tmp.Sort(delegate(Entry x, Entry y) // lowest to highest
             {
                 if (x.Updated == null)
-                    return (1);
+                    return (y.Updated == null ? 0 : 1);
+                if (y.Updated == null)
+                    return (-1);
                 return (x.Updated.CompareTo(y.Updated));
             });
             oldest = tmp[0];
@@ -172,7 +173,7 @@ namespace Quarizo.Web.Atom
 
             // atom:feed elements MUST NOT contain more than one atom:link element with a rel attribute value of "alternate" that has the same combination of type and hreflang attribute values.
             if (Links != null)
-                if (Links.FindAll(l => l.Rel == "alternate" && Links.Find(l2 => l2.Type == l.Type && l2.HrefLang == l.HrefLang) != null).Count > 1)
+                if (Links.FindAll(l => l.Rel == "alternate" && Links.Find(l2 => !ReferenceEquals(l2, l) && l2.Rel == "alternate" && l2.Type == l.Type && l2.HrefLang == l.HrefLang) != null).Count > 1)
                     if (OnValidationError("atom:feed elements MUST NOT contain more than one atom:link element with a rel attribute value of \"alternate\" that has the same combination of type and hreflang attribute values."))
                         return;
 
