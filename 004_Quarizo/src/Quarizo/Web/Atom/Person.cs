@@ -461,8 +461,8 @@ namespace Quarizo.Web.Atom
       }
       if (TextType.IsXmlType(Type))
       {
-        // Elements is not checked for null here, so an XML type with no child elements throws.
-        if (!(Elements.Length == 1))
+        // A missing Elements array counts as no child elements.
+        if (!(Elements != null && Elements.Length == 1))
         {
           if (OnValidationWarning("If the value of \"type\" is an XML media type [RFC3023] or ends with \"+xml\" or \"/xml\" (case insensitive), the content of atom:content MAY include child elements and SHOULD be suitable for handling as the indicated media type. If the \"src\" attribute is not provided, this would normally mean that the \"atom:content\" element would contain a single child element that would serve as the root element of the XML document of the indicated type."))
           {
@@ -472,7 +472,7 @@ namespace Quarizo.Web.Atom
       }
       if (TextType.IsTextSubType(Type))
       {
-        if (Elements.Length > 0)
+        if (Elements != null && Elements.Length > 0)
         {
           if (OnValidationError("If the value of \"type\" begins with \"text/\" (case insensitive), the content of atom:content MUST NOT contain child elements."))
           {
