@@ -205,12 +205,11 @@ namespace Quarizo.Web.Atom
     }
 
     /// <summary>
-    /// Uses the base hash, so two Text objects that Equals calls equal can hash differently; hashed
-    /// collections will not match them.
+    /// Hashes only the body, so two Text objects that Equals calls equal hash the same.
     /// </summary>
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return this.body == null ? 0 : this.body.GetHashCode();
     }
   }
 
