@@ -300,6 +300,7 @@ namespace Quarizo.Commands
                     schemas.Add("http://schemas.quarizo.com/2010/ioc", IocSchemaPath);
                     schemas.Add("http://schemas.quarizo.com/2010/ioc/TR/", IocTrSchemaPath);
                     schemas.Add("http://www.w3.org/2000/09/xmldsig#", XmlDsigSchemaPath);
+                    schemas.Add(null, EmptySchemaPath);
 
                     xrs.CheckCharacters = true;
                     xrs.ValidationType = ValidationType.Schema;
@@ -368,7 +369,7 @@ namespace Quarizo.Commands
                         // InvalidOperationException. In that case the file text is re-read from
                         // IocUri and handed to Describe with the exception.
                         InvalidOperationException ioex = ex as InvalidOperationException;
-                        if (ioex != null)
+                        if (ioex != null && File.Exists(IocUri))
                         {
                             string fileXml = File.ReadAllText(IocUri);
                             string errorMessage = Describe.XmlSerializerInvalidOperationException(ioex, fileXml);
