@@ -85,9 +85,9 @@ namespace Quarizo.Commands
             if (IsOneThree)
             {
                 // Older controllers get the full indicator list instead of a search, and the query
-                // is not used. This URI is built by string concatenation, so MirControllerUri must
-                // end with '/'.
-                feedUri = new Uri(MirControllerUri + "workspaces/1/indicators/all/");
+                // is not used. This URI is built by string concatenation, with exactly one '/'
+                // between MirControllerUri and the listing path.
+                feedUri = new Uri(MirControllerUri.TrimEnd('/') + "/workspaces/1/indicators/all/");
             }
 
             var iocs = new Dictionary<Uri, IOCEntry>();
