@@ -261,10 +261,10 @@ namespace Quarizo
                             filter = "({0} [(translate((.), '-T:Z', '') >= '{1}') and (translate((.), '-T:Z', '') <= '{2}')])"; break;
                         case "containsnot":
                         case "isnot":
-                            filter = "({0} [(translate((.), '-T:Z', '') <= '{1}') and (translate((.), '-T:Z', '') >= '{2}')])"; break;
+                            filter = "({0} [(translate((.), '-T:Z', '') < '{1}') or (translate((.), '-T:Z', '') > '{2}')])"; break;
                         default: throw new ArgumentException(string.Format("{0}: Unrecognized Condition", DescribeItem(item)));
                     }
-                    builtFilter = FormatEscaped(filter, builtFilter, txtWords[0], txtWords[1]);
+                    builtFilter = FormatEscaped(filter, builtFilter, txtWords[0].Trim(), txtWords[1].Trim());
                 }
                 else
                 {
@@ -298,7 +298,7 @@ namespace Quarizo
                             filter = "(({0} >= {1}) and ({0} <= {2}))"; break;
                         case "containsnot":
                         case "isnot":
-                            filter = "(({0} <= {1}) and ({0} >= {2}))"; break;
+                            filter = "(({0} < {1}) or ({0} > {2}))"; break;
                         default: throw new ArgumentException(string.Format("{0}: Unrecognized Condition", DescribeItem(item)));
                     }
                     builtFilter = FormatEscaped(filter, builtFilter, txtWords[0], txtWords[1]);
