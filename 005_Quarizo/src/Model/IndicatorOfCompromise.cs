@@ -18,7 +18,7 @@ namespace Quarizo.Model
         public const string IocDefaultPrefix = "mioc";
         public const string IocNamespace = "http://schemas.quarizo.com/2010/ioc";
         private const string UidFormat = "{0:D}";
-        public const string DateTimeFormat = "yyyy-MM-ddThh:mm:ssZ";
+        public const string DateTimeFormat = "yyyy-MM-ddTHH:mm:ssZ";
 
         public IndicatorOfCompromise()
         {

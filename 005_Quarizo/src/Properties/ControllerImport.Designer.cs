@@ -15,7 +15,7 @@ namespace Quarizo.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Indicators with Collisions {0:yyyy-MM-ddThh:mm:ssZ} ")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Indicators with Collisions {0:yyyy-MM-ddTHH:mm:ssZ} ")]
         public string CollisionLabelFormat {
             get {
                 return ((string)(this["CollisionLabelFormat"]));
@@ -27,7 +27,7 @@ namespace Quarizo.Properties {
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Indicators Imported {0:yyyy-MM-ddThh:mm:ssZ}")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Indicators Imported {0:yyyy-MM-ddTHH:mm:ssZ}")]
         public string ImportedLabelFormat {
             get {
                 return ((string)(this["ImportedLabelFormat"]));
