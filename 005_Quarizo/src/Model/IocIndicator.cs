@@ -215,9 +215,9 @@ namespace Quarizo.Model
 			{
 				if (value != iocIndicators)
 				{
-					OnPropertyChanging("TipIndicators");
+					OnPropertyChanging("IocIndicators");
 					this.iocIndicators = value;
-					OnPropertyChanged("TipIndicators");
+					OnPropertyChanged("IocIndicators");
 				}
 			}
 		}
@@ -269,6 +269,13 @@ namespace Quarizo.Model
 			// null list stays null in the copy, while an empty list becomes a new empty list.
 			IocIndicator copy = new IocIndicator();
 			copy.Operator = this.Operator;
+			copy.UniqueIdentity = this.UniqueIdentity;
+			if (this.Parameters != null)
+			{
+				copy.Parameters = new List<IocTest.Parameter>();
+				foreach (IocTest.Parameter p in this.Parameters)
+					copy.Parameters.Add(new IocTest.Parameter { Name = p.Name, Title = p.Title, Value = p.Value });
+			}
 			if (this.IndicatorItems != null)
 			{
 				// Assigning through the property raises change events on the copy, but the copy
@@ -580,6 +587,13 @@ namespace Quarizo.Model
 				// parts never shows in the other.
 				copy.Comment = this.Comment;
 				copy.Condition = this.Condition;
+				copy.UniqueIdentity = this.UniqueIdentity;
+				if (this.Parameters != null)
+				{
+					copy.Parameters = new List<IocTest.Parameter>();
+					foreach (IocTest.Parameter p in this.Parameters)
+						copy.Parameters.Add(new IocTest.Parameter { Name = p.Name, Title = p.Title, Value = p.Value });
+				}
 
 				return copy;
 			}
@@ -589,7 +603,7 @@ namespace Quarizo.Model
 				var o = obj as IndicatorItem;
 
 				return o != null && (this.Comment == o.Comment && this.Condition == o.Condition
-					&& this.Content == o.Content && this.Context == o.Context);
+					&& object.Equals(this.Content, o.Content) && object.Equals(this.Context, o.Context));
 			}
 
 			public override int GetHashCode()
