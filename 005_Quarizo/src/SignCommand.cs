@@ -302,9 +302,9 @@ namespace Quarizo
 
             foreach (var iocFilePath in iocPaths)
             {
-                // Only the file name is kept, so with recurse, files of the same name in different
-                // subdirectories map to the same output path.
-                var newOutPath = System.IO.Path.Combine(OutDir, Path.ChangeExtension(Path.GetFileName(iocFilePath), SignedIocExtension));
+                // With an output directory only the file name is kept, so with recurse, files of the
+                // same name in different subdirectories map to the same output path.
+                var newOutPath = string.IsNullOrEmpty(OutDir) ? null : System.IO.Path.Combine(OutDir, Path.ChangeExtension(Path.GetFileName(iocFilePath), SignedIocExtension));
                 SignIocFile(iocFilePath, newOutPath);
             }
         }
