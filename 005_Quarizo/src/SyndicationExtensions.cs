@@ -29,7 +29,7 @@ namespace Quarizo
         {
             SyndicationLink link = GetSelfLink(item);
             // A relative link is resolved against feedBase; an absolute link is returned as is.
-            Uri uri = new Uri(feedBase, link.Uri);
+            Uri uri = link.Uri != null && link.Uri.IsAbsoluteUri ? link.Uri : new Uri(feedBase, link.Uri);
             return uri;
         }
 
