@@ -64,8 +64,8 @@ namespace Quarizo
             bool result = processor.VerifySignedIoc(iocpath, cert, out message);
             if (result)
             {
-                // Result is overwritten for each file, so after a directory run it reflects only
-                // the last file verified.
+                // Result is overwritten for each file; InnerExecute combines the results of a
+                // directory run.
                 Result = 0;
                 WriteLine("Signature Ok. {0} [{1}]",message,  iocpath);
             }
@@ -88,14 +88,20 @@ namespace Quarizo
 
             // Create a list of the IOC files to be signed.
             List<string> iocPaths = new List<string>();
-            // A non-empty IocDir takes precedence. Files found by the pattern are verified without
-            // any further extension filtering.
+            // A non-empty IocDir takes precedence. Files found by the pattern are verified only
+            // when they end with the signed ioc extension.
             if (!String.IsNullOrEmpty(IocDir))
             {
                 // get a list of all iocs we are going to check
                 string[] paths = Directory.GetFiles(IocDir, IocPattern, RecurseSubDirectories ? SearchOption.AllDirectories
                     : SearchOption.TopDirectoryOnly);
-                iocPaths.AddRange(paths);
+                foreach (string path in paths)
+                {
+                    if (String.IsNullOrEmpty(SignedIocExtension) || path.EndsWith(SignedIocExtension, StringComparison.OrdinalIgnoreCase))
+                    {
+                        iocPaths.Add(path);
+                    }
+                }
             }
             else
             {
@@ -117,10 +123,16 @@ namespace Quarizo
 
 
             // verify the indicators are signed
+            int overall = 0;
             foreach (string iocUri in iocPaths)
             {
                 VerifyIocSignature(iocUri, signingCert);
+                if (GetResultAsInt() != 0)
+                {
+                    overall = GetResultAsInt();
+                }
             }
+            Result = overall;
         }
     }
 }
