@@ -26,6 +26,7 @@ namespace Quarizo.Model
             // Handlers are attached to the container's own events, so any assignment to
             // Controller, Address, Reader or Query runs the matching handler synchronously, before
             // the setter returns.
+            this.ControllerChanging += new EventHandler(this.VirtualizedResourceContainer_ControllerChanging);
             this.ControllerChanged += new EventHandler(this.VirtualizedResourceContainer_ControllerChanged);
             this.AddressChanged += new EventHandler(this.VirtualizedResourceContainer_AddressChanged);
             this.ReaderChanged += new EventHandler(this.VirtualizedResourceContainer_ReaderChanged);
@@ -249,8 +250,16 @@ namespace Quarizo.Model
             Reader = reader;
         }
 
+        private void VirtualizedResourceContainer_ControllerChanging(object sender, EventArgs e)
+        {
+            if (this.Controller != null)
+                this.Controller.ResourceChanged -= new EventHandler<CollaborationEventArgs>(this.Controller_ResourceChanged);
+        }
+
         private void VirtualizedResourceContainer_ControllerChanged(object sender, EventArgs e)
         {
+            if (this.Controller != null)
+                this.Controller.ResourceChanged += new EventHandler<CollaborationEventArgs>(this.Controller_ResourceChanged);
             if (!this.Cloning)
                 this.CreateReader();
         }
