@@ -103,6 +103,23 @@ namespace Quarizo.Tests
                 Assert.Contains("Found 2 entries", output);
                 Assert.Contains("[2/2] " + controller.FeedUrl + "2/", output);
                 Assert.Contains("Downloaded 2 entries (0 failed, 0 skipped)", output);
+
+                // A switch's value may also follow as the next argument, colons and all.
+                Assert.Equal(0, ToolRunner.Run(out output, "getfeed", "-feeduri", controller.FeedUrl, Login, Password, "-verbosity:1"));
+                Assert.Contains("Found 2 entries", output);
+            }
+        }
+
+        [Fact]
+        public void GetFeedReadsTheFeedOverHttps()
+        {
+            using (var controller = new ControllerStandIn(https: true))
+            {
+                UploadTwo(controller, ToolRunner.TempDir());
+                string output;
+                string feed = "https://localhost:" + controller.HttpsPort + "/workspaces/1/indicators/all/";
+                Assert.Equal(0, ToolRunner.Run(out output, "getfeed", "-feeduri:" + feed, Login, Password, "-verbosity:1"));
+                Assert.Contains("Found 2 entries", output);
             }
         }
 
@@ -192,6 +209,9 @@ namespace Quarizo.Tests
                 Assert.Equal(0, ToolRunner.Run(out output, "compare", "-controller:" + controller.Url, Login, Password, "-iocdir:" + dir, "-verbosity:1"));
                 Assert.Contains("Found 2 entries", output);
                 Assert.Contains(id + " has 1 collisions", output);
+
+                Assert.Equal(0, ToolRunner.Run(out output, "compare", "-controller:" + controller.Url.TrimEnd('/'), Login, Password, "-iocdir:" + dir, "-verbosity:1"));
+                Assert.Contains("Found 2 entries", output);
             }
         }
     }

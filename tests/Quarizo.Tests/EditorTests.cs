@@ -157,11 +157,13 @@ namespace Quarizo.Tests
             string dir = ToolRunner.TempDir();
             IndicatorOfCompromise ioc = Indicator("a", "malware");
             ioc.Definition[0].IndicatorItems.Add(Item("ProcessItem/name", "string", "contains", "evil"));
+            ioc.ShortDescription = "Café Zürich";
             string path = Path.Combine(dir, "a.ioc");
             Assert.True(IndicatorHelper.ToFile(ioc, path));
 
             IndicatorOfCompromise read = IndicatorHelper.FromFile(path);
             Assert.Equal("a", read.Id);
+            Assert.Equal("Café Zürich", read.ShortDescription);
             Assert.Equal(new List<string> { "malware" }, IndicatorHelper.GetGroups(read));
             Assert.Equal(IndicatorHelper.ToXmlString(ioc), IndicatorHelper.ToXmlString(read));
 

@@ -58,6 +58,26 @@ namespace Quarizo.Tests
         }
 
         [Fact]
+        public void SignsAndVerifiesAFolder()
+        {
+            string dir = ToolRunner.TempDir(), iocs = Path.Combine(dir, "iocs");
+            MakeCertificate(dir);
+            Directory.CreateDirectory(iocs);
+            File.WriteAllText(Path.Combine(iocs, "a.ioc"), Ioc);
+            File.WriteAllText(Path.Combine(iocs, "b.ioc"), Ioc.Replace("a1b2c3d4", "b1b2c3d4"));
+            string output;
+            Assert.Equal(0, ToolRunner.Run(out output, "sign", "-iocdir:" + iocs, "-cert:" + Path.Combine(dir, "cert.pfx"), "-pass:pw"));
+            Assert.True(File.Exists(Path.Combine(iocs, "a.signed.ioc")) && File.Exists(Path.Combine(iocs, "b.signed.ioc")), output);
+
+            // The unsigned originals are left out; one changed file fails the whole folder.
+            string cert = "-cert:" + Path.Combine(dir, "cert.cer");
+            Assert.Equal(0, ToolRunner.Run(out output, "verify", "-iocdir:" + iocs, cert));
+            string first = Path.Combine(iocs, "a.signed.ioc");
+            File.WriteAllText(first, File.ReadAllText(first).Replace("evil.exe", "good.exe"));
+            Assert.Equal(1, ToolRunner.Run(out output, "verify", "-iocdir:" + iocs, cert));
+        }
+
+        [Fact]
         public void FailsAChangedOrUnsignedFile()
         {
             string dir = ToolRunner.TempDir();
