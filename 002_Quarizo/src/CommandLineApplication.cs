@@ -583,15 +583,12 @@ namespace Quarizo
                 // constructor, so they are applied twice, which is harmless.
                 SetDefaultValues(obj);
                 Arguments arguments = new Arguments(args);
-                Type arToObjProtoAdTargetType = obj.GetType();
-                bool commandLineParamsCanBeIgnored = true;
-                CommandAttribute ca = AttributeUtils.GetAttribute<CommandAttribute>(arToObjProtoAdTargetType);
+                Type commandType = obj.GetType();
+                bool throwOnUnknownParams = true;
+                CommandAttribute ca = AttributeUtils.GetAttribute<CommandAttribute>(commandType);
                 if (ca != null)
                 {
-                    // Despite the local's name, true means unknown arguments throw. That is the
-                    // default, so a command must set ThrowOnUnknownParams = false to tolerate
-                    // extra arguments.
-                    commandLineParamsCanBeIgnored = ca.ThrowOnUnknownParams;
+                    throwOnUnknownParams = ca.ThrowOnUnknownParams;
                 }
 
                 List<string> availableParameterNames = new List<string>();
@@ -655,7 +652,7 @@ namespace Quarizo
 
                 if (availableParameterNames.Count > 0)
                 {
-                    if (commandLineParamsCanBeIgnored)
+                    if (throwOnUnknownParams)
                     {
                         throw new CommandLineException("Unknown arguments: " + CollectionUtils.Join(availableParameterNames, ","))
                         {
@@ -965,12 +962,12 @@ namespace Quarizo
             public IEnumerable<string> EnumParameterUsage(object obj, string paramformat, bool includeAdvanced)
             {
                 //check if CommandAttributes are on *this* command
-                CommandAttribute ca1 = AttributeUtils.GetAttribute<CommandAttribute>(obj);
-                // When ca1 is found but Usage is not set, this yields null. GetCommandUsage skips
+                CommandAttribute ca = AttributeUtils.GetAttribute<CommandAttribute>(obj);
+                // When ca is found but Usage is not set, this yields null. GetCommandUsage skips
                 // null entries.
-                if (ca1 != null)
+                if (ca != null)
                 {
-                    yield return ca1.Usage;
+                    yield return ca.Usage;
                 }
                 //handle Type Searching
                 Type type = obj as Type;
@@ -1009,9 +1006,9 @@ namespace Quarizo
             /// <returns></returns>
             public string GetCommandUsage(string text)
             {
-                System.Text.StringBuilder wtr = new System.Text.StringBuilder();
+                System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
-                wtr.AppendFormat("{0}  ", text);
+                sb.AppendFormat("{0}  ", text);
                 // Throws KeyNotFoundException when text is not a registered command. In Run's
                 // handler this happens when an exception's Command.Text differs from a loaded key.
                 Type commandType = CLICommandTypes[text];
@@ -1019,11 +1016,11 @@ namespace Quarizo
                 {
                     if (paramUsage != null)
                     {
-                        wtr.AppendFormat("  {0}{1}", paramUsage, Environment.NewLine);
+                        sb.AppendFormat("  {0}{1}", paramUsage, Environment.NewLine);
                     }
                 }
 
-                return wtr.ToString();
+                return sb.ToString();
             }
 
             /// <summary>
