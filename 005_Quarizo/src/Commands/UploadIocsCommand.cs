@@ -167,8 +167,8 @@ namespace Quarizo.Commands {
             object result = null;
             XmlDocument iocDocument = new XmlDocument();
             iocDocument.XmlResolver = null;
-            using (var druR = new StreamReader(path, false)) {
-                iocDocument.Load(druR);               
+            using (var reader = new StreamReader(path, false)) {
+                iocDocument.Load(reader);               
             }
 
             IndicatorOfCompromise ioc = iocReader.ReadIndicatorFromIocResource(iocDocument);
