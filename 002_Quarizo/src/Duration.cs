@@ -170,20 +170,20 @@ namespace Quarizo
             TimeSpan span = TimeSpan.Zero;
 
             // 365.25 days in a year (assume leap years are "smudge factor.")
-            string argh = m.Groups["years"].Value;
-            if (!string.IsNullOrEmpty(argh))
+            string yearsString = m.Groups["years"].Value;
+            if (!string.IsNullOrEmpty(yearsString))
             {
                 span += TimeSpan.FromDays(
-                    NominalDaysPerYear * System.Convert.ToDouble(argh));
+                    NominalDaysPerYear * System.Convert.ToDouble(yearsString));
             }
 
 
             // 30.4375 days in a month (1/12 * 365.25)
-            string argh2 = m.Groups["months"].Value;
-            if (!string.IsNullOrEmpty(argh2))
+            string monthsString = m.Groups["months"].Value;
+            if (!string.IsNullOrEmpty(monthsString))
             {
                 span += TimeSpan.FromDays(
-                    NominalDaysPerMonth * System.Convert.ToDouble(argh2));
+                    NominalDaysPerMonth * System.Convert.ToDouble(monthsString));
             }
 
             string daysString = m.Groups["days"].Value;
