@@ -117,17 +117,17 @@ namespace Quarizo.Model
                 }
                 iocCopy.Links = lnks;
 
-                // deep copy indicator stones
+                // deep copy definition
 
-                List<IocIndicator> indicatorStones = new List<IocIndicator>();
+                List<IocIndicator> definitionCopy = new List<IocIndicator>();
                 // Each definition item is cloned, so editing the copy's definition leaves the
                 // original untouched.
                 if(IndicatorInfo.Definition != null)
                 {
                     foreach (IocIndicator s in IndicatorInfo.Definition)
-                        indicatorStones.Add((IocIndicator)s.Clone());
+                        definitionCopy.Add((IocIndicator)s.Clone());
                 }
-                iocCopy.Definition = indicatorStones;
+                iocCopy.Definition = definitionCopy;
             }
 
             // The copy always gets an IndicatorInfo, empty if the source had none. Setting it
@@ -154,13 +154,13 @@ namespace Quarizo.Model
                 set { _title = value; }
             }
 
-            private AuditHostScriptCommand _ahsc;
+            private AuditHostScriptCommand _scriptTemplate;
 
             [XmlElement("script")]
             public AuditHostScriptCommand ScriptTemplate
             {
-                get { return _ahsc; }
-                set { _ahsc = value; }
+                get { return _scriptTemplate; }
+                set { _scriptTemplate = value; }
             }
         }
 
