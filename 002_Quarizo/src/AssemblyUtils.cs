@@ -67,9 +67,9 @@ namespace Quarizo
 				return infver;
 
 			// .NET 1
-			Version asmName = GetAssemblyVersion();
-			if (asmName != null)
-				return asmName.ToString();
+			Version assemblyVersion = GetAssemblyVersion();
+			if (assemblyVersion != null)
+				return assemblyVersion.ToString();
 
 			// Just in case, .NET something
 			Version filever = GetAssemblyFileVersion();
