@@ -103,10 +103,10 @@ namespace Quarizo
 			if (prog == null)
 				return 1;
 			TimingInfo myTime = this.Timing;
-			TimingInfo profTime = prog.Timing;
-			if (myTime == null) return profTime == null ? 0 : -1;
-			if (profTime == null) return 1;
-			return myTime.CompareTo(profTime);
+			TimingInfo otherTime = prog.Timing;
+			if (myTime == null) return otherTime == null ? 0 : -1;
+			if (otherTime == null) return 1;
+			return myTime.CompareTo(otherTime);
 		}
 
 		[System.Xml.Serialization.XmlIgnore()]
