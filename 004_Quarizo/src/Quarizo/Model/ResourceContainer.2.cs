@@ -27,7 +27,7 @@ namespace Quarizo.Model
 		
 		public static bool IgnoreBadLinks = true;
 		Feed cachedFeed;
-		object syncSync = new object();
+		object feedSyncLock = new object();
 
 		#region ResourceContainer
 
@@ -197,7 +197,7 @@ namespace Quarizo.Model
 			// The feed's title, LastModified and ETag are all copied before syncing, so a null
 			// feed must be rejected first.
 			if (feed == null) throw new ArgumentNullException("feed");
-			lock (syncSync)
+			lock (feedSyncLock)
 			{
 				feedTitle = feed.TitleText;
 				LastModified = feed.LastModified;
@@ -288,7 +288,7 @@ namespace Quarizo.Model
 				}
 			}
 			// Set after the lock is released, so CachedFeedChanging and CachedFeedChanged handlers
-			// run outside syncSync.
+			// run outside feedSyncLock.
 			CachedFeed = feed;
 		}
 
