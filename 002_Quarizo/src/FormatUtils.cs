@@ -46,9 +46,9 @@ namespace Quarizo {
 			return s;
 		}
 
-		private static FormatUtils defaultFu = new FormatUtils();
+		private static FormatUtils defaultInstance = new FormatUtils();
 		public static FormatUtils Default {
-			 get { return defaultFu; }
+			 get { return defaultInstance; }
 		}
    }
 }
