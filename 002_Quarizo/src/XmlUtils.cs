@@ -44,15 +44,15 @@ namespace Quarizo
                 {
                     return root.ElementName;
                 }
-                XmlAttributeAttribute attribute2 = attribute as XmlAttributeAttribute;
-                if (attribute2 != null)
+                XmlAttributeAttribute xmlAttribute = attribute as XmlAttributeAttribute;
+                if (xmlAttribute != null)
                 {
-                    return attribute2.AttributeName;
+                    return xmlAttribute.AttributeName;
                 }
-                XmlElementAttribute attribute3 = attribute as XmlElementAttribute;
-                if (attribute3 != null)
+                XmlElementAttribute xmlElement = attribute as XmlElementAttribute;
+                if (xmlElement != null)
                 {
-                    return attribute3.ElementName;
+                    return xmlElement.ElementName;
                 }
             }
             return defaultName;
