@@ -12,9 +12,9 @@ namespace Quarizo {
     /// </summary>
     public class LabelShortcutKey {
         public LabelShortcutKey() { }
-        public LabelShortcutKey(String addy, String shorts) {
-            this.Address = addy;
-            this.Shortcut = shorts;
+        public LabelShortcutKey(String address, String shortcut) {
+            this.Address = address;
+            this.Shortcut = shortcut;
         }
 
         private String address = null;
