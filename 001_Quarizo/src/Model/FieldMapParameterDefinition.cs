@@ -33,20 +33,20 @@ namespace Quarizo.Model {
         /// <summary>
         /// Creates a new instance of FieldMapParameterDefinition
         /// </summary>
-        /// <param name="name1"></param>
-        /// <param name="type1"></param>
-        /// <param name="name2"></param>
-        /// <param name="type2"></param>
+        /// <param name="documentName"></param>
+        /// <param name="documentType"></param>
+        /// <param name="fieldName"></param>
+        /// <param name="fieldType"></param>
         /// <param name="isRequired"></param>
         /// <param name="isRepeatable"></param>
         /// <param name="usage"></param>
-        public FieldMapParameterDefinition(string name1, Type type1, string name2, Type type2, bool isRequired, bool isRepeatable, string usage) {
+        public FieldMapParameterDefinition(string documentName, Type documentType, string fieldName, Type fieldType, bool isRequired, bool isRepeatable, string usage) {
             // The types are stored only by their short Name, so types with the same name in
             // different namespaces compare equal; a null type throws here.
-            this.documentName = name1;
-            this.documentTypeString = type1.Name;
-            this.fieldName = name2;
-            this.fieldTypeString = type2.Name;
+            this.documentName = documentName;
+            this.documentTypeString = documentType.Name;
+            this.fieldName = fieldName;
+            this.fieldTypeString = fieldType.Name;
             this.isRequired = isRequired;
             this.isRepeatable = isRepeatable;
             this.usage = usage;
