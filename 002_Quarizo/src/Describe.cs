@@ -12,7 +12,7 @@ namespace Quarizo
         private const long bytesPerKilobyte = 1000;
         private const long bytesPerMegabyte = 1000000;
         private const long bytesPerGigabyte = 1000000000;
-        private const long bytesperTerabyte = 1000000000000;
+        private const long bytesPerTerabyte = 1000000000000;
 
         private const string optionalDecimalPlaces = "{0:###,###,###,##0.##} ";
 
@@ -361,26 +361,26 @@ namespace Quarizo
         {
             string result = format;
 
-            double rsib = sizeInBytes;
-            double rtb = rsib / 1.0E+12;
+            double bytes = sizeInBytes;
+            double terabytes = bytes / 1.0E+12;
 
-            result = FormatPlural(result, rtb, "TT", "{0:###,###,###,##0.##} terabyte", "{0:###,###,###,##0.##} terabytes", 1.0);
-            result = FormatPlural(result, rtb, "T", "{0:###,###,###,##0.##} TB", "{0:###,###,###,##0.##} TB", 1.0);
+            result = FormatPlural(result, terabytes, "TT", "{0:###,###,###,##0.##} terabyte", "{0:###,###,###,##0.##} terabytes", 1.0);
+            result = FormatPlural(result, terabytes, "T", "{0:###,###,###,##0.##} TB", "{0:###,###,###,##0.##} TB", 1.0);
 
-            double rgb = rsib / 1.0E+9;
+            double gigabytes = bytes / 1.0E+9;
 
-            result = FormatPlural<double>(result, rgb, "GG", "{0:###,###,###,##0.##} gigabyte", "{0:###,###,###,##0.##} gigabytes", 1.0);
-            result = FormatPlural(result, rgb, "G", "{0:###,###,###,##0.##} GB", "{0:###,###,###,##0.##} GB", 1.0);
+            result = FormatPlural<double>(result, gigabytes, "GG", "{0:###,###,###,##0.##} gigabyte", "{0:###,###,###,##0.##} gigabytes", 1.0);
+            result = FormatPlural(result, gigabytes, "G", "{0:###,###,###,##0.##} GB", "{0:###,###,###,##0.##} GB", 1.0);
 
-            double rmb = rsib / 1.0E+6;
+            double megabytes = bytes / 1.0E+6;
 
-            result = FormatPlural(result, rmb, "MM", "{0:###,###,###,##0.##} megabyte", "{0:###,###,###,##0.##} megabytes", 1.0);
-            result = FormatPlural(result, rmb, "M", "{0:###,###,###,##0.##} MB", "{0:###,###,###,##0.##} MB", 1.0);
+            result = FormatPlural(result, megabytes, "MM", "{0:###,###,###,##0.##} megabyte", "{0:###,###,###,##0.##} megabytes", 1.0);
+            result = FormatPlural(result, megabytes, "M", "{0:###,###,###,##0.##} MB", "{0:###,###,###,##0.##} MB", 1.0);
 
-            double rkb = rsib / 1000.0;
+            double kilobytes = bytes / 1000.0;
 
-            result = FormatPlural(result, rkb, "KK", "{0:###,###,###,##0.##} kilobyte", "{0:###,###,###,##0.##} kilobytes", 1.0);
-            result = FormatPlural(result, rkb, "K", "{0:###,###,###,##0.##} KB", "{0:###,###,###,##0.##} KB", 1.0);
+            result = FormatPlural(result, kilobytes, "KK", "{0:###,###,###,##0.##} kilobyte", "{0:###,###,###,##0.##} kilobytes", 1.0);
+            result = FormatPlural(result, kilobytes, "K", "{0:###,###,###,##0.##} KB", "{0:###,###,###,##0.##} KB", 1.0);
 
             // Sizes are divided by 1000, not 1024, so 1,000,000 bytes is reported as "1 MB".
             result = FormatPlural<double>(result, sizeInBytes, "YY", "{0:###,###,###,##0.##} byte", "{0:###,###,###,##0.##} bytes", 1.0);
