@@ -52,15 +52,15 @@ namespace Quarizo
 		/// </summary>
 		public static IEnumerable<RangeSpecifier> ParseMany(string text)
 		{
-			string[] s1 = text.Split(',');
-			foreach (String s2 in s1)
+			string[] pieces = text.Split(',');
+			foreach (String piece in pieces)
 			{
-				String s3 = s2.Trim();
+				String trimmed = piece.Trim();
 				// Blank pieces are skipped, so "1-3,,5" and a trailing comma still parse; an empty
 				// text yields an empty sequence.
-				if (String.IsNullOrEmpty(s3))
+				if (String.IsNullOrEmpty(trimmed))
 					continue;
-				yield return RangeSpecifier.Parse(s3);
+				yield return RangeSpecifier.Parse(trimmed);
 			}
 
 		}
