@@ -223,7 +223,7 @@ namespace Quarizo {
 		}
 
 		public static string OneLine(string text, int maxLength, bool addEllipses) {
-			string text1 = text;
+			string result = text;
 			int maxLen = maxLength;
 			// The 3 characters saved here make room for "...". For maxLength 10 and text of 15
 			// characters, the result is 7 characters plus "...".
@@ -235,16 +235,16 @@ namespace Quarizo {
 					maxLen = text.Length;
 			}
 			if( text.Length > maxLen ) {
-				text1 = text.Substring(0, maxLen);
+				result = text.Substring(0, maxLen);
 				if( addEllipses )
-					text1 += "...";
+					result += "...";
 			}
 			// Line breaks are removed after truncating, so the result can be shorter than
 			// maxLength.
-			text1 = text1.Replace("\r", string.Empty);
-			text1 = text1.Replace("\n", string.Empty);
-			text1 = text1.Replace("\t", " ");
-			return text1;
+			result = result.Replace("\r", string.Empty);
+			result = result.Replace("\n", string.Empty);
+			result = result.Replace("\t", " ");
+			return result;
 		}
 
 		public static void ParseNameValueWithNamespace(string text, out string name, out string ns, out string value) {
