@@ -63,7 +63,8 @@ namespace Quarizo
         /// </summary>
         public static XmlReader EnsureNamespaces(XmlReader xmlContent)
         {
-            // DOC-20478 - Html to Flat: Content is being corrupted when namespaces are stripped
+            // Content was corrupted when the xsd and xsi namespaces were stripped, so they are declared
+            // again on the root element below.
             xmlContent.LookupNamespace("xsd");
             xmlContent.LookupNamespace("xsi");
             
@@ -75,7 +76,7 @@ namespace Quarizo
             XmlAttribute xsiAttribute = xmlDocument.CreateAttribute("xmlns", "xsi", "http://www.w3.org/2000/xmlns/");
             xsiAttribute.Value = "http://www.w3.org/2001/XMLSchema-instance";
 
-            // DOC-27512 - Email data extractor fails if there are namespaces..
+            // Also declare the xs prefix; readers that expect it fail without it.
             XmlAttribute xsAttribute = xmlDocument.CreateAttribute("xmlns", "xs", "http://www.w3.org/2000/xmlns/");
             xsAttribute.Value = "http://www.w3.org/2001/XMLSchema";
             
@@ -97,7 +98,7 @@ namespace Quarizo
             XmlAttribute xsiAttribute = xmlDocument.CreateAttribute("xmlns", "xsi", "http://www.w3.org/2000/xmlns/");
             xsiAttribute.Value = "http://www.w3.org/2001/XMLSchema-instance";
 
-            // DOC-27512 - Email data extractor fails if there are namespaces..
+            // Also declare the xs prefix; readers that expect it fail without it.
             XmlAttribute xsAttribute = xmlDocument.CreateAttribute("xmlns", "xs", "http://www.w3.org/2000/xmlns/");
             xsAttribute.Value = "http://www.w3.org/2001/XMLSchema";
             
