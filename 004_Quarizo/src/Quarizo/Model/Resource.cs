@@ -83,7 +83,7 @@ namespace Quarizo.Model
             // context. Properties without any context-specific attributes are left out.
             foreach ( PropertyField property in PropertyField.FromType( GetType() ) )
             {
-                // this az390 item should ensure that only fields with a "ContentView" context will be included in the "ContentView" display, instead of just all fields.
+                // This check ensures that only fields with a display attribute for this context (for example "ContentView") are included in that display, instead of all fields.
                 if ( property.DisplayAttributesByContext == null || !property.DisplayAttributesByContext.ContainsKey( context ) )
                 {
                     continue;

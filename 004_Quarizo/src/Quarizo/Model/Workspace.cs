@@ -402,7 +402,7 @@ namespace Quarizo.Model
             if (Search == null) return null;
             if (Search.TermsAddress == null) return null;
 
-            //Note: bug/OCCI-1671, if the TermsAddress is not an absolute reference, then we need
+            //Note: if the TermsAddress is not an absolute reference, then we need
             // to perform a manual conversion to a full URI so they can be successfully retrieved.
             string address = Search.TermsAddress;
             // A terms address without a leading slash is treated as relative to this workspace.
