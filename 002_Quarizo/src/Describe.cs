@@ -330,19 +330,19 @@ namespace Quarizo
             // shown in KB, while 998 is shown in bytes. The gigabyte test uses the raw value
             // without this offset.
             ulong newVal = sizeInBytes + 2;
-            if (newVal > 1000000000000)
+            if (newVal > bytesPerTerabyte)
             {
                 return FormatSizeInBytes("T", sizeInBytes);
             }
-            else if (sizeInBytes > 1000000000)
+            else if (sizeInBytes > bytesPerGigabyte)
             {
                 return FormatSizeInBytes("G", sizeInBytes);
             }
-            else if (newVal > 1000000)
+            else if (newVal > bytesPerMegabyte)
             {
                 return FormatSizeInBytes("M", sizeInBytes);
             }
-            else if (newVal > 1000)
+            else if (newVal > bytesPerKilobyte)
             {
                 return FormatSizeInBytes("K", sizeInBytes);
             }
@@ -362,22 +362,22 @@ namespace Quarizo
             string result = format;
 
             double bytes = sizeInBytes;
-            double terabytes = bytes / 1.0E+12;
+            double terabytes = bytes / bytesPerTerabyte;
 
             result = FormatPlural(result, terabytes, "TT", "{0:###,###,###,##0.##} terabyte", "{0:###,###,###,##0.##} terabytes", 1.0);
             result = FormatPlural(result, terabytes, "T", "{0:###,###,###,##0.##} TB", "{0:###,###,###,##0.##} TB", 1.0);
 
-            double gigabytes = bytes / 1.0E+9;
+            double gigabytes = bytes / bytesPerGigabyte;
 
             result = FormatPlural<double>(result, gigabytes, "GG", "{0:###,###,###,##0.##} gigabyte", "{0:###,###,###,##0.##} gigabytes", 1.0);
             result = FormatPlural(result, gigabytes, "G", "{0:###,###,###,##0.##} GB", "{0:###,###,###,##0.##} GB", 1.0);
 
-            double megabytes = bytes / 1.0E+6;
+            double megabytes = bytes / bytesPerMegabyte;
 
             result = FormatPlural(result, megabytes, "MM", "{0:###,###,###,##0.##} megabyte", "{0:###,###,###,##0.##} megabytes", 1.0);
             result = FormatPlural(result, megabytes, "M", "{0:###,###,###,##0.##} MB", "{0:###,###,###,##0.##} MB", 1.0);
 
-            double kilobytes = bytes / 1000.0;
+            double kilobytes = bytes / bytesPerKilobyte;
 
             result = FormatPlural(result, kilobytes, "KK", "{0:###,###,###,##0.##} kilobyte", "{0:###,###,###,##0.##} kilobytes", 1.0);
             result = FormatPlural(result, kilobytes, "K", "{0:###,###,###,##0.##} KB", "{0:###,###,###,##0.##} KB", 1.0);
