@@ -160,11 +160,11 @@ namespace Quarizo
                 // check for zip file
                 int num = BitConverter.ToInt32(data, start);
 
-                if (0x04034b50 == num) // no encryption normal headers (.doc, .xls
+                if (ZipConstants.LocalHeaderSignature == num) // no encryption normal headers (.doc, .xls
                 {
                     return true;
                 }
-                if (0x02014b50 == num) // no encryption for central directories.
+                if (ZipConstants.CentralHeaderSignature == num) // no encryption for central directories.
                 {
                     return true;
                 }
