@@ -182,7 +182,7 @@ namespace Quarizo
             // determine a stream type in case we didn't get it any other way
             string contentEncoding = Quarizo.Net.ContentEncoding.Detect(data, start);
 
-            if (contentEncoding == "gzip")
+            if (contentEncoding == Quarizo.Net.ContentEncoding.Gzip)
             {
                 return new GzipCompressionProvider();
             }
