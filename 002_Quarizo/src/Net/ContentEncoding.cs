@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 
 using System.IO;
+using ICSharpCode.SharpZipLib.GZip;
 #endregion
 
 namespace Quarizo.Net {
@@ -29,7 +30,7 @@ namespace Quarizo.Net {
                 throw new ArgumentException("At least 2 bytes of data must be available");
             }
 
-            if ((data[start + 0] == 0x1F) && (data[start + 1] == 0x8B)) {
+            if ((data[start + 0] == GZipConstants.ID1) && (data[start + 1] == GZipConstants.ID2)) {
                 return Gzip; // http://en.wikipedia.org/wiki/Gzip
             }
 
