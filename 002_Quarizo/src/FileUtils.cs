@@ -23,7 +23,7 @@ namespace Quarizo
                 stream.Lock(0L, num);
                 while (stream.Position < stream.Length)
                 {
-                    stream.Write(data, 0, (int) Math.Min((long) data.Length, (long) (stream.Length - stream.Position)));
+                    stream.Write(data, 0, (int) Math.Min((long) data.Length, stream.Length - stream.Position));
                 }
                 stream.Unlock(0L, num);
             }

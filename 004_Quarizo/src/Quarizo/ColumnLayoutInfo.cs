@@ -189,7 +189,7 @@ namespace Quarizo
             toReturn.Visible = this.Visible;
             toReturn.Width = this.Width;
             toReturn.Hidden = this.Hidden;
-            return (object)toReturn;
+            return toReturn;
         }
 
         #endregion

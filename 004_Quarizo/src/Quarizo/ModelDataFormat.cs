@@ -113,13 +113,13 @@ namespace Quarizo
 				DataFormat newDataFormat = (DataFormat)df.Clone();
 				if (df.Schema.Contains(currentString))
 				{
-					((DataFormat)newDataFormat).Schema = df.Schema.Replace(currentString, legacyString);
+					newDataFormat.Schema = df.Schema.Replace(currentString, legacyString);
 					newKey = true;
 				}
 
 				if (noNamespaceSchemaLocation != null && noNamespaceSchemaLocation.Contains(currentString))
 				{
-					((DataFormat)newDataFormat).UserData.Update("noNamespaceSchemaLocation", noNamespaceSchemaLocation.Replace(currentString, legacyString));
+					newDataFormat.UserData.Update("noNamespaceSchemaLocation", noNamespaceSchemaLocation.Replace(currentString, legacyString));
 					newKey = true;
 				}
 
@@ -151,7 +151,7 @@ namespace Quarizo
 		{
 			get
 			{
-				return ( DataFormat.Sets["ResultDataOnly"] as DataFormatList );
+				return DataFormat.Sets["ResultDataOnly"];
 			}
 		}
 
@@ -168,7 +168,7 @@ namespace Quarizo
 				{
 					InitializeDiffRecognized();
 				}
-				return (DataFormat.Sets["DiffRecognized"] as DataFormatList);
+				return DataFormat.Sets["DiffRecognized"];
 			}
 		}
 
@@ -209,7 +209,7 @@ namespace Quarizo
 				{
 					InitializeTimeLineRecognized();
 				}
-				return ( DataFormat.Sets["TimeLineRecognized"] as DataFormatList );
+				return DataFormat.Sets["TimeLineRecognized"];
 			}
 		}
 

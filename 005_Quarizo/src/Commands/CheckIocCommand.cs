@@ -451,7 +451,7 @@ namespace Quarizo.Commands
                 // Must run before the counts below, because the "suppress" entry set in each
                 // exception's Data decides both the suppressed count and how each event is
                 // printed. Calling it again only sets the same values.
-                AnnotateKnownExceptions(ea.Exception as Exception);
+                AnnotateKnownExceptions(ea.Exception);
             }
 
             List<ValidationEventArgs> errors = eventargs.FindAll(ea => ea.Severity == XmlSeverityType.Error);
@@ -475,10 +475,10 @@ namespace Quarizo.Commands
                     {
                         case XmlSeverityType.Error :
                             // Falls back to the event's own message when Describe returns null.
-                            WriteError("XML Error {0}", Describe.XmlSchemaException(ea.Exception as XmlSchemaException, null) ?? ea.Message);
+                            WriteError("XML Error {0}", Describe.XmlSchemaException(ea.Exception, null) ?? ea.Message);
                             break;
                         case XmlSeverityType.Warning :
-                            WriteLine(1, "XML Warning {0}", Describe.XmlSchemaException(ea.Exception as XmlSchemaException, null) ?? ea.Message);
+                            WriteLine(1, "XML Warning {0}", Describe.XmlSchemaException(ea.Exception, null) ?? ea.Message);
                             break;
                     }
                 }

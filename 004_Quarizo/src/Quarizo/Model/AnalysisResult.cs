@@ -117,7 +117,7 @@ namespace Quarizo.Model
             IList<IDisplayable> children = new List<IDisplayable>();
             foreach (Document document in Documents.GetList())
             {
-                IDisplayable display = document as IDisplayable;
+                IDisplayable display = document;
                 if (display != null)
                 {
                     children.Add(display);

@@ -94,7 +94,7 @@ namespace Quarizo.Model
 
             foreach (Document d in Documents.GetList())
             {
-                IDisplayable id = d as IDisplayable;
+                IDisplayable id = d;
                 if (id != null) il.Add(id);
             }
 

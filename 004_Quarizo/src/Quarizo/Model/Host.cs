@@ -159,7 +159,7 @@ namespace Quarizo.Model
 			// Results that are not IDisplayable are skipped.
 			foreach(AuditResult a in list)
 			{
-				asDisplayable = a as IDisplayable;
+				asDisplayable = a;
 				if(asDisplayable != null)
 					children.Add(asDisplayable);
 			}

@@ -267,7 +267,7 @@ namespace Quarizo.Model
             IDisplayable child;
             foreach (ResultSet rs in Results.GetList())
             {
-              child = rs as IDisplayable;
+              child = rs;
               if( null != child ) result.Add(child);
             }
             return result;

@@ -178,7 +178,7 @@ namespace Quarizo.Model
         [XmlIgnoreAttribute()]
         public override IResourceContainer DefaultContainer
         {
-            get { return (IResourceContainer)this.AllResources; }
+            get { return this.AllResources; }
             // The cast throws if the value is not a TCollection.
             set { this.AllResources = (TCollection)value; }
         }

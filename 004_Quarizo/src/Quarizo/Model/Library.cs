@@ -39,7 +39,7 @@ namespace Quarizo.Model
                 // Create a shallow copy of the default container for detached indirect
                 // edit scenarios in which the library uses a virtualized resource container
                 // for persistence.
-                library.DefaultContainer = ((ICopyable)this.DefaultContainer).CreateCopy(true) as IResourceContainer;
+                library.DefaultContainer = this.DefaultContainer.CreateCopy(true) as IResourceContainer;
             }
 
             return copy;

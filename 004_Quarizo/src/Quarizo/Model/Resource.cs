@@ -357,7 +357,7 @@ namespace Quarizo.Model
                     }
 
                     // update all collaborative descendants
-                    IUnitOfCollaborationProvider uocp = this as IUnitOfCollaborationProvider;
+                    IUnitOfCollaborationProvider uocp = this;
                     if ( uocp != null )
                     {
                         foreach ( IUnitOfCollab unitOfCollaboration in uocp.EnumUnitsOfCollaboration() )
@@ -474,7 +474,7 @@ namespace Quarizo.Model
                 // A null result means no container can create this type, which leaves
                 // CommitCommand to fall back to its fixed per-type paths.
                 if ( !Container.CanCreate( GetType() ) ) return null;
-                return ( (IAddressable)Container ).Address;
+                return Container.Address;
             }
         }
 

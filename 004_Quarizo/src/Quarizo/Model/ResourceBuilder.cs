@@ -78,17 +78,17 @@ namespace Quarizo.Model
 				}
 
 				// Set the base address
-				IAddressable addr = (IAddressable)retval;
+				IAddressable addr = retval;
 				if (addr != null)
 					addr.Address = link.Href;
 
 				// Copy mime type info
-				IMimeTyped typedResource = (IMimeTyped) retval;
+				IMimeTyped typedResource = retval;
 				if (typedResource != null)
 					typedResource.MimeType = link.Type;
 
 				// Copy the controller
-				IRestControllerBound controllerBound = (IRestControllerBound)retval;
+				IRestControllerBound controllerBound = retval;
 				// Each built resource shares this builder's controller, so it can make further
 				// requests through it.
 				if (controllerBound != null)

@@ -156,7 +156,7 @@ namespace Quarizo.Model
             // rather than being skipped.
             foreach (NamedResource item in resourceList)
             {
-                IDisplayable resource = item as IDisplayable;
+                IDisplayable resource = item;
                 if (resource != null)
                     childrenList.Add(resource);
             }

@@ -360,9 +360,9 @@ namespace Quarizo.Model
                     // Uses the controller of the Status being updated, not the command's own
                     // Controller, and honours IgnoreCache.
                     StatusList res = (StatusList)UpdatedStatus.Controller.Get(this.UpdatedStatus.Address, IgnoreCache, typeof(StatusList));
-                    if ((res != null && ((List<Status>)res).Count > 0))
+                    if ((res != null && res.Count > 0))
                     {
-                        this.UpdatedStatus = ((List<Status>)res)[0];
+                        this.UpdatedStatus = res[0];
                     }
                     else
                     {
