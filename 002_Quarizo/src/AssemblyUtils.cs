@@ -37,8 +37,7 @@ namespace Quarizo
 		public static string GetExecutableName()
 		{
 			Assembly a = GetDefaultAssembly();
-			string fileName = Path.GetFileName(a.Location);
-			return fileName;
+			return Path.GetFileName(a.Location);
 		}
 
 		/// <summary>

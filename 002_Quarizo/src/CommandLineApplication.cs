@@ -993,8 +993,7 @@ namespace Quarizo
 
                         // Trim removes the trailing newline and indent that the format leaves when
                         // advancedUsage is null.
-                        string str = string.Format(paramformat, shortName, usage, advancedUsage).Trim();
-                        yield return str;
+                        yield return string.Format(paramformat, shortName, usage, advancedUsage).Trim();
                     }
                 }
             }

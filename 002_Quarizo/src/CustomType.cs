@@ -38,8 +38,7 @@ namespace Quarizo {
       AssemblyName name = t.Assembly.GetName();
       if (name == null)
         return t.AssemblyQualifiedName;
-      string s = string.Format("{0}, {1}", t.FullName, name.Name);
-      return s;
+      return string.Format("{0}, {1}", t.FullName, name.Name);
     }
 
     /// <summary>

@@ -185,8 +185,7 @@ namespace Quarizo
             string typeString = TypeString;
             if(typeString == null)
                return null;
-            Type rt = Type.GetType(typeString, false);
-            return rt;
+            return Type.GetType(typeString, false);
          }
          catch(Exception ex)
          {
@@ -888,8 +887,7 @@ namespace Quarizo
          {
             if (!IsXml(df))
                return false;
-            bool isMatch = (df.Schema == schemaUri);
-            return isMatch;
+            return (df.Schema == schemaUri);
          });
          return res;
       }

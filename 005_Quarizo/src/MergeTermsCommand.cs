@@ -27,8 +27,7 @@ namespace Quarizo
         {
             var textA = a.Text ?? "";
             var textB = b.Text ?? "";
-            var ret = textA.CompareTo(textB);
-            return ret;
+            return textA.CompareTo(textB);
         }
 
         protected override void InnerExecute()

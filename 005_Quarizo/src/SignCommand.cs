@@ -135,8 +135,7 @@ namespace Quarizo
             XmlDocument doc = new XmlDocument(); 
             XmlElement elem = doc.CreateElement(name); 
             elem.InnerText = value;
-            var dataObj = new DataObject(null, null, null, elem);
-            return dataObj;
+            return new DataObject(null, null, null, elem);
         }
         /// <summary>
         /// Returns "URI method:hexdigest" when Reference, DigestValue and DigestMethod are all

@@ -29,8 +29,7 @@ namespace Quarizo
         {
             SyndicationLink link = GetSelfLink(item);
             // A relative link is resolved against feedBase; an absolute link is returned as is.
-            Uri uri = link.Uri != null && link.Uri.IsAbsoluteUri ? link.Uri : new Uri(feedBase, link.Uri);
-            return uri;
+            return link.Uri != null && link.Uri.IsAbsoluteUri ? link.Uri : new Uri(feedBase, link.Uri);
         }
 
     }

@@ -85,8 +85,7 @@ namespace Quarizo
             sx.ComputeSignature();
             // Only the signature element is returned; the caller decides where it goes, and the
             // enveloped transform expects it to end up inside the signed content.
-            XmlElement retXmlDigitalSignature = sx.GetXml();
-            return retXmlDigitalSignature;
+            return sx.GetXml();
         }
 
         /// <summary>

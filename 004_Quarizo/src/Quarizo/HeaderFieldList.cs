@@ -55,8 +55,7 @@ namespace Quarizo
                     }
                 return sb.ToString();
             });
-            string ret = CollectionUtils.Join(vals, ", ");
-            return ret;
+            return CollectionUtils.Join(vals, ", ");
             
         }
     }

@@ -349,8 +349,7 @@ namespace Quarizo
 			if (!PreCache(index, true))
 				return null;
 			
-			object o = this.indexByPosition[index];
-			return o;
+			return this.indexByPosition[index];
 		}
 
 		protected virtual int ProxyGetCount()
@@ -454,8 +453,7 @@ namespace Quarizo
 
 			public Range Requesting(int index, int count, int total)
 			{
-				Range r = new Range(index, count);
-				return r;
+				return new Range(index, count);
 			}
 
 			#endregion
@@ -552,8 +550,7 @@ namespace Quarizo
 			// Requires an open reader with a known total; otherwise every uncached access throws.
 			if (this.Reader == null || this.FillStrategy == null || !this.Reader.TotalRecords.HasValue)
 				throw new ApplicationException("Unable to get Fill Range");
-			Range r = this.FillStrategy.Requesting(index, 1, this.Reader.TotalRecords.Value);
-			return r;
+			return this.FillStrategy.Requesting(index, 1, this.Reader.TotalRecords.Value);
 		}
 		#endregion
 
@@ -686,8 +683,7 @@ namespace Quarizo
 		{
 			get 
 			{
-				object o = ProxyGetAtIndex(index);
-				return o;
+				return ProxyGetAtIndex(index);
 			}
 			set 
 			{

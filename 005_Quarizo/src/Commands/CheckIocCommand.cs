@@ -181,8 +181,7 @@ namespace Quarizo.Commands
         {
             // Exact, case-sensitive match on the term text. With duplicates from several terms
             // files the first one merged wins, and null means no term matched.
-            IocTerm result = terms.Terms.Find(i => i.Text == item.Context.SearchTerm);
-            return result;
+            return terms.Terms.Find(i => i.Text == item.Context.SearchTerm);
         }
 
         /// <summary>

@@ -122,8 +122,7 @@ namespace Quarizo.Commands {
             using (XmlReader reader = XmlReader.Create(iocpath)) {
                 var iocReader = new IocReader();
                 IndicatorOfCompromise ioc = iocReader.ReadIndicatorFromIocResource(reader);
-                var id = ioc.Id;
-                return id;
+                return ioc.Id;
             }
         }
 

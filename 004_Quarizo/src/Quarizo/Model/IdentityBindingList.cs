@@ -101,14 +101,12 @@ namespace Quarizo.Model
         /// </summary>
         public int FindByAddress(string href)
         {
-            int result = this.FindCore(this.addressPropertyDescriptor, href);
-            return result;
+            return this.FindCore(this.addressPropertyDescriptor, href);
         }
 
         public int FindByAddressToRemove(string href)
         {
-            int result = this.FindCore(this.addressToDeletePropertyDescriptor, href);
-            return result;
+            return this.FindCore(this.addressToDeletePropertyDescriptor, href);
         }
 
         /// <summary>

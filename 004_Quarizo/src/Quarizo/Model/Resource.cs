@@ -737,8 +737,7 @@ namespace Quarizo.Model
         public Resource Resolve()
         {
             if ( Address == null ) return null;
-            Resource r = (Resource)Controller.Read( Address );
-            return r;
+            return (Resource)Controller.Read( Address );
         }
 
         public virtual void UpdateFrom( object result )
@@ -789,8 +788,7 @@ namespace Quarizo.Model
         {
             Resource rhs = obj as Resource;
             if ( rhs == null ) return false;
-            bool equal = object.Equals( Address, rhs.Address );
-            return equal;
+            return object.Equals( Address, rhs.Address );
         }
 
         public override string ToString()

@@ -32,9 +32,7 @@ namespace Quarizo.Model
 			DataFormat type = DataFormat.FromMimeType(sel.Type,true, true);
 
 			// Built from the entry and feed, not from the format resolved above.
-			Resource resource = BuildResource<Resource>(entry, feed);
-
-			return resource;
+			return BuildResource<Resource>(entry, feed);
 		}
 
 		/// <summary>
@@ -114,8 +112,7 @@ namespace Quarizo.Model
 
 		private Document GetDocument<T>(Quarizo.Web.Atom.Link l)
 			where T : Resource, new() {
-			Document d = BuildResource<Document>(l);
-			return d;
+			return BuildResource<Document>(l);
 		}
     }
 }

@@ -126,8 +126,7 @@ namespace Quarizo.Model
 				// Thrown only so the catch below can turn a not-yet-loaded list into -1 when
 				// throwOnError is false.
 				if(items == null) throw new ArgumentNullException("this.items");
-				int index = items.FindByAddressToRemove(href);
-				return index;
+				return items.FindByAddressToRemove(href);
 			} 
 			catch(Exception) 
 			{
@@ -141,8 +140,7 @@ namespace Quarizo.Model
 			try 
 			{
 				if(items == null) throw new ArgumentNullException("this.items");
-				int index = items.FindByAddress(href);
-				return index;
+				return items.FindByAddress(href);
 			} 
 			catch(Exception) 
 			{

@@ -206,8 +206,7 @@ namespace Quarizo.Web.Atom
         return false;
       }
 
-      bool isEqual = Object.Equals(this.value, innerId.value);
-      return isEqual;
+      return Object.Equals(this.value, innerId.value);
 
     }
 
@@ -580,8 +579,7 @@ namespace Quarizo.Web.Atom
     public Link GetSelfLink()
     {
       //Default is "self". Users of this class may set an empty string (aka no rel)
-      Link link = this["self"] ?? this[null] ?? this[string.Empty];
-      return link;
+      return this["self"] ?? this[null] ?? this[string.Empty];
     }
 
     /// <summary>
