@@ -32,9 +32,7 @@ namespace Quarizo
 
         public static long Zero(string path)
         {
-            string path2 = path;
-            byte[] data = new byte[] { 0 };
-            return Fill(path2, data);
+            return Fill(path, new byte[] { 0 });
         }
         public static void SecurishDelete(string path)
         {

@@ -401,12 +401,8 @@ namespace Quarizo.Model
            
             string escapedValue = Rfc822.QuoteValue(string.Format(formatString, o));
             
-            string result_;
-
             // string quoting..
-            result_ = string.Format("\"{0}\"", escapedValue);
-
-            return result_;
+            return string.Format("\"{0}\"", escapedValue);
         }
 
         /// <summary>
