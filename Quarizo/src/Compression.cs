@@ -115,7 +115,7 @@ namespace Quarizo
 
         public override Stream OpenWrite(string path)
         {
-            return File.OpenWrite(path);
+            return File.Create(path);
         }
 
         public override long GetUncompressedByteCount(string path)
@@ -152,10 +152,8 @@ namespace Quarizo
         /// </summary>
         public static bool IsZipHeader(byte[] data, int start)
         {
-            // Needs more than 4 bytes from start, so exactly 4 bytes at the end of the array is
-            // rejected even though ToInt32 would only read 4. The constants are compared as
-            // little-endian Int32 values.
-            if (data.Length - start > 4)
+            // Needs 4 bytes from start. The constants are compared as little-endian Int32 values.
+            if (data.Length - start >= 4)
             {
                 // check for zip file
                 int num = BitConverter.ToInt32(data, start);
@@ -186,9 +184,7 @@ namespace Quarizo
             {
                 return new GzipCompressionProvider();
             }
-            // A 4-byte buffer fails this length check, so stream detection never picks zip and
-            // only gzip can be found.
-            if (data.Length - start > 4 && IsZipHeader(data, start))
+            if (data.Length - start >= 4 && IsZipHeader(data, start))
             {
                 return new ZipCompressionProvider();
             }
@@ -289,9 +285,10 @@ namespace Quarizo
 
         public override void Compress(Stream output, Stream input)
         {
-            // Disposing the zip stream also closes output. No entry is written before the copy.
+            // Disposing the zip stream also closes output. The data is written as one entry.
             using (ZipOutputStream zos = new ZipOutputStream(output))
             {
+                zos.PutNextEntry(new ZipEntry("data"));
                 StreamUtils.CopyStream(input, zos);
             }
         }
@@ -320,15 +317,18 @@ namespace Quarizo
 
         public override Stream OpenWrite(string path)
         {
-            return new ZipOutputStream(File.OpenWrite(path));
+            ZipOutputStream zos = new ZipOutputStream(File.Create(path));
+            zos.PutNextEntry(new ZipEntry(Path.GetFileNameWithoutExtension(path)));
+            return zos;
         }
 
         public override long GetUncompressedByteCount(string path)
         {
             using (ZipInputStream zis = new ZipInputStream(File.OpenRead(path)))
             {
-                // This is the Length of the input stream, not of any entry.
-                return zis.Length;
+                // The size of the first entry, the one OpenRead reads; -1 when the zip does not
+                // record it.
+                return zis.GetNextEntry().Size;
             }
         }
 
@@ -367,7 +367,7 @@ namespace Quarizo
 
         public override Stream OpenWrite(string path)
         {
-            return new GZipOutputStream(File.OpenWrite(path));
+            return new GZipOutputStream(File.Create(path));
         }
 
         public override long GetUncompressedByteCount(string path)
