@@ -135,10 +135,15 @@ namespace Quarizo
                 {
                     this.DetectedSchema = new ItemSchema((string)null);
                     DetectedSchema.ContainerName = this.ContainerName;
+                    this.DetectedItemTypes = new Type[1] { typeof(Issue) };
                 }
                 else
                 {
                     DetectedSchema = null;
+                    // A legacy container takes its types from LegacyTypesByContainer, when a
+                    // caller has registered them there.
+                    if (LegacyTypesByContainer.ContainsKey(ContainerName))
+                        this.DetectedItemTypes = DetectItemTypes(reader);
                 }
             }
             else

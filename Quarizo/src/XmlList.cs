@@ -167,14 +167,14 @@ namespace Quarizo
                     {
                         throw;
                     }
-					// Failures whose message does not match fall through and the same element is
-					// tried again.
+					// Only an item of an unknown type is skipped; other failures propagate.
 					var inner = e.InnerException as InvalidOperationException;
-					if (inner.Message.Contains("type was not recognized"))
+					if (inner != null && inner.Message.Contains("type was not recognized"))
 					{
 						reader.Skip(); // skip it
 						continue;
 					}
+					throw;
 				}
 			}
 			// Consumes the list's closing tag so the caller's reader is left after this element.

@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml;
 using ICSharpCode.SharpZipLib.Zip;
 using Quarizo.Apollo;
+using Quarizo.Model;
 using Xunit;
 
 namespace Quarizo.Tests
@@ -56,6 +58,42 @@ namespace Quarizo.Tests
             // With neither a schema nor both legacy attributes it is no item list; an unknown schema is refused.
             Assert.False(Detect("<FileItemList auditor=\"w32files\"/>").IsItemList(false));
             Assert.Throws<ApplicationException>(() => Detect("<itemList itemSchemaLocation=\"http://example.invalid/none.xsd\"/>"));
+        }
+
+        [Fact]
+        public void ReadsAnIssueListAndALegacyListWithoutASchema()
+        {
+            Issue issue = Assert.IsType<Issue>(Assert.Single(ReadAll(new ApolloDataReader(), "<IssueList><Issue number=\"7\" /></IssueList>")));
+            Assert.Equal(7L, issue.Number);
+
+            string legacyXml = "<FileItemList auditor=\"w32files\" version=\"1.0\"><FileItem><FileName>hosts</FileName></FileItem></FileItemList>";
+            ApolloDataReader legacy = new ApolloDataReader();
+            legacy.LegacyTypesByContainer = new Dictionary<string, Type[]> { { "FileItemList", new[] { typeof(FileItem) } } };
+            Assert.Equal("hosts", Assert.IsType<FileItem>(Assert.Single(ReadAll(legacy, legacyXml))).FileName);
+        }
+
+        static List<object> ReadAll(ApolloDataReader reader, string xml)
+        {
+            XmlReader xr = XmlReader.Create(new StringReader(xml));
+            xr.MoveToContent();
+            return reader.ReadItemList(xr).Cast<object>().ToList();
+        }
+
+        [Fact]
+        public void ASkippingListSkipsOnlyItemsOfUnknownType()
+        {
+            string xsi = "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"";
+            IssueList list = new IssueList { SkipItemsOfUnknownType = true };
+            list.ReadXml(XmlReader.Create(new StringReader("<IssueList " + xsi + "><Issue xsi:type=\"Nothing\" /><Issue number=\"2\" /></IssueList>")));
+            Assert.Equal(2L, Assert.Single(list).Number);
+
+            foreach (string bad in new[] { "number=\"two\"", "level=\"Nothing\"" })
+            {
+                IssueList skipping = new IssueList { SkipItemsOfUnknownType = true };
+                var read = Task.Run(() => skipping.ReadXml(XmlReader.Create(new StringReader("<IssueList><Issue " + bad + " /></IssueList>"))));
+                Assert.True(Task.WaitAny(new Task[] { read }, 5000) == 0, bad + " hangs");
+                Assert.IsType<InvalidOperationException>(read.Exception.InnerException);
+            }
         }
 
         [Fact]
