@@ -197,9 +197,9 @@ namespace Quarizo
             
             if(this.Fields != null)
             {
-                // Each field is written as name;type='T', e.g. "id;type='System.Int32'", using the
-                // Type's default string form.
-                headers["X-Fields"] = String.Join(", ", this.Fields.ConvertAll<String>(f => String.Format("{0};type='{1}'", f.Name, f.Type)).ToArray());
+                // Each field is written as name;type="T" with its XML Schema type name, e.g.
+                // id;type="xs:int", the form ReadFrom reads back.
+                headers["X-Fields"] = String.Join(", ", this.Fields.ConvertAll<String>(f => String.Format("{0};type=\"{1}\"", f.Name, VirtualizationHeaders.ToXsType(f.Type))).ToArray());
             }
             
             if(this.RecordTotal != null)

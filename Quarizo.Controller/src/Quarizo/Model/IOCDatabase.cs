@@ -97,9 +97,9 @@ namespace Quarizo.Model
                     i.Update();
                 if (null != i.Attributes)
                 {
-                    // The list is taken from the copy, which relies on UpdateFrom having brought
-                    // the attributes across.
-                    IList list = result.Attributes.GetList();
+                    // The list is taken from the source, whose attributes may have been loaded
+                    // only after the copy was made.
+                    IList list = i.Attributes.GetList();
                     GroupList groups = new GroupList();
                     foreach (LabelAttribute attr in list)
                     {

@@ -237,7 +237,7 @@ namespace Quarizo.Model
             foreach (string bit in queryBits)
             {
                 string op = bit.Substring(0, bit.IndexOf("="));
-                string val = bit.Substring(bit.IndexOf("=") + 1);
+                string val = Uri.UnescapeDataString(bit.Substring(bit.IndexOf("=") + 1));
 
                 if (op == "offset")
                 {
@@ -346,13 +346,13 @@ namespace Quarizo.Model
 
             if (Title != null)
             {
-                queryStringBits.Add(string.Format("title={0}", Rfc822.QuoteValue(Title)));
+                queryStringBits.Add(string.Format("title={0}", Rfc822.QuoteValue(Title).Replace("&", "%26").Replace("=", "%3d")));
             }
 
             string queryString = string.Join("&", queryStringBits.ToArray());
 
-            // Only '+' is escaped, so it is not read back as a space. Every other character is
-            // left as it is.
+            // '+' is escaped, so it is not read back as a space; '&' and '=' in values were
+            // escaped as they were written. Every other character is left as it is.
             string escaped = EscapeUriString(queryString);
 
             return escaped;
@@ -399,7 +399,8 @@ namespace Quarizo.Model
             }
 
            
-            string escapedValue = Rfc822.QuoteValue(string.Format(formatString, o));
+            // '&' and '=' are escaped so that they do not split the query.
+            string escapedValue = Rfc822.QuoteValue(string.Format(formatString, o)).Replace("&", "%26").Replace("=", "%3d");
             
             // string quoting..
             return string.Format("\"{0}\"", escapedValue);

@@ -1694,10 +1694,10 @@ namespace Quarizo.Model
                     }
                     catch ( Exception exception )
                     {
-                        // Failures are always recorded here and never rethrown, even when
-                        // SuppressRunException is false. The only throw, for an empty address, is
-                        // itself caught by this block.
+                        // With SuppressRunException set, a failure is recorded and the loop goes
+                        // on; otherwise it is rethrown.
                         AddFailedResource( r, exception );
+                        if ( !SuppressRunException ) throw;
                     }
                 }
                 NotifyProgress( currentResource, resourceCount );

@@ -612,8 +612,8 @@ namespace Quarizo.Model
 				throw new ArgumentNullException("Cannot create from a null value");
 			value.Container = this;
 			value.Controller = Controller;
-			// Throws a NullReferenceException if the collection has not been loaded yet, because
-			// items is never created here.
+			if (items == null)
+				items = new TCollection();
 			items.Add(value);
 			count = -1;
 			return value;
