@@ -42,6 +42,11 @@ namespace Quarizo {
         public string WhereClause { get; set; }
 
         /// <summary>
+        /// Whether the first row holds the column names (HDR=Yes) or data (HDR=No)
+        /// </summary>
+        public bool FirstRowContainsColumnNames { get; set; }
+
+        /// <summary>
         /// Creates a text driver connection on the folder of the file.
         /// </summary>
         /// <param name="file"></param>
@@ -50,8 +55,8 @@ namespace Quarizo {
             string format = _type == DelimiterType.Tab ? "TabDelimited"
                 : (_type == DelimiterType.Comma ? "CSVDelimited" : string.Format("Delimited({0})", _delimiter));
             return new OleDbConnection(string.Format(
-                "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Extended Properties=\"text;HDR=Yes;FMT={1}\"",
-                file.DirectoryName, format));
+                "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Extended Properties=\"text;HDR={2};FMT={1}\"",
+                file.DirectoryName, format, FirstRowContainsColumnNames ? "Yes" : "No"));
         }
 
         /// <summary>

@@ -44,6 +44,7 @@ namespace Quarizo
 			: (CsvDelimiter == "," ? ImportDelimitedFile.DelimiterType.Comma : ImportDelimitedFile.DelimiterType.Custom)
 			, CsvDelimiter);
 
+			importFile.FirstRowContainsColumnNames = FirstRowContainsColumnNames;
 			importFile.SelectClause = SelectClause;
 			importFile.WhereClause = WhereClause;
 

@@ -139,8 +139,11 @@ namespace Quarizo
 
             // This is an iterator: nothing is loaded, signed or saved until the result is
             // enumerated. Stopping the enumeration early means the output file is never written.
+            // The elements are signed from the last to the first, so an element is signed after
+            // the signatures of the elements it holds are in place, and the root, which each
+            // signature is appended to, is signed last.
             XmlNodeList nodes = xmlDoc.SelectNodes(nodeXPath, xmlns);
-            foreach (var node in nodes)
+            foreach (var node in nodes.Cast<XmlNode>().Reverse())
             {
                 var selectedXe = node as XmlElement;
                 var xd = node as XmlDocument;
@@ -160,8 +163,6 @@ namespace Quarizo
                                                          idAttributeNamespace, signatureDataObjects);
                 // append to the document root
                 xmlDoc.DocumentElement.AppendChild(xmlDoc.ImportNode(xmlDigitalSignature, true));
-                // Signatures appended in earlier iterations are already part of the document when
-                // later elements are signed.
                 yield return xmlDigitalSignature;
             }
 

@@ -63,7 +63,7 @@ namespace Quarizo.Tests
                 "<IndicatorsOfCompromise version=\"1.3.3\"><SignatureList>" +
                 "<SignatureItem uid=\"0a000000-0000-0000-0000-000000000001\" name=\"First\" updated=\"2010-01-02T03:04:05Z\">" + OldDefinition +
                 "<GroupList><GroupItem>Malware</GroupItem></GroupList></SignatureItem>" +
-                "<SignatureItem uid=\"0b000000-0000-0000-0000-000000000002\" name=\"Second\">" + OldDefinition + "</SignatureItem>" +
+                "<SignatureItem name=\"Second\"><uid>0b000000-0000-0000-0000-000000000002</uid>" + OldDefinition + "</SignatureItem>" +
                 "</SignatureList></IndicatorsOfCompromise>");
 
             string output;

@@ -49,6 +49,11 @@ namespace Quarizo.Tests
             Assert.Equal(0, ToolRunner.Run(out output, "verify", "-ioc:" + signed, "-cert:" + Path.Combine(dir, "cert.cer")));
             Assert.Contains("Signature Ok. #a1b2c3d4-0000-0000-0000-000000000001", output);
 
+            // The ioc together with an element inside it: both signatures hold.
+            string both = Path.Combine(dir, "both.signed.ioc");
+            Assert.Equal(0, ToolRunner.Run(out output, "sign", "-ioc:" + ioc, "-cert:" + Path.Combine(dir, "cert.pfx"), "-pass:pw", "-out:" + both, "-select://mioc:ioc | //mioc:Indicator"));
+            Assert.Equal(0, ToolRunner.Run(out output, "verify", "-ioc:" + both, "-cert:" + Path.Combine(dir, "cert.cer")));
+
             using (new ToolFolder())
             {
                 Assert.Equal(0, ToolRunner.Run(out output, "-nobanner", "check", "-ioc:" + signed, "-verbosity:1"));

@@ -436,9 +436,8 @@ namespace Quarizo.Commands
                 {
                     SaveIocAsFile(node, this.OutDir, this.iocTransform, this.UidXpath);
                     savedIocs++;
-                    // The progress line reads the "uid" attribute directly, so a node that has its
-                    // UID only as a child element fails here even after its file has been saved.
-                    WriteLine(1, "[{0}/{1}] {2}", savedIocs, iocSignatures.Count, node.Attributes["uid"].Value);
+                    // The progress line names the UID found by the same XPath as the file name.
+                    WriteLine(1, "[{0}/{1}] {2}", savedIocs, iocSignatures.Count, node.SelectSingleNode(this.UidXpath).InnerText);
                 }
                 catch (Exception ex)
                 {
